@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Apex.Steering.Behaviours;
 using Apex.Messages;
 using Apex.Services;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Apex.Steering.Behaviours;
 using Apex.Messages;
 using Apex.Services;
 
@@ -119,7 +118,7 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
             {
                 return;
             }
-            if(_status == BOSS_STATUS.IDLE)
+            if(_status == BOSS_STATUS.FUNY)
             {
                 action = 1;
             }

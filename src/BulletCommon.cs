@@ -147,16 +147,6 @@ public enum OBJECT_TYPE
     ITEM =9
 }
 
-public enum OPTION_WINDOW
-{
-    HOME = 0,
-    OPTIONS,
-    SOUND,
-    CONTROL,
-    LANGUAGE,
-    ABOUT_US
-}
-
 /// <summary>
 /// NONE comes last, so an unset QUEST defaults to KILL, not NONE.
 /// </summary>
@@ -242,7 +232,7 @@ public enum TrapType
 	ACTIVE,
 }
 
-public enum UpdateType
+public enum FileUpdateType
 {
     FILE = 0,
     DIRECTORY

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Stores.Utility;
 
 /// <summary>
 /// Base for enemy tanks. It finds the player and the optional protected tank by object name, and

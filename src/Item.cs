@@ -1,27 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Item kinds. Code elsewhere may rely on each member's numeric position, so add new members only
-/// at the end.
-/// </summary>
-public enum ITEMTYPE {
-    HEART,
-    SHIELD,
-    NITRO,
-    GOLD,
-    ENEMY_GENERATE,
-    RAY3,
-    RAY3_ENEMY,
-    GENARATE_ITEM,
-    BOMMBER,
-    HELI,
-    ARTILLERY,
-    REBOUND,
-    ROCKET,
-    TURRENT
-}
-
-/// <summary>
 /// Effect values picked up from an item. Which field applies depends on type.
 /// </summary>
 public class Item : MonoBehaviour

@@ -1,8 +1,5 @@
-using Common;
-using Common.Utils;
 using UnityEngine;
 using DG.Tweening;
-using TankTrouble;
 
 /// <summary>
 /// Gives the home screen, shop and option panels their artwork once, in Awake, so they never show

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common;
-using TankTrouble;
 /// <summary>
 /// Gives the level map, its four zones with nine numbered levels each, and the level-choice panel
 /// their artwork once, in Awake. Every UITexture field used here must be linked in the scene.
