@@ -1,0 +1,65 @@
+// Stand-in for Unity's AssetBundleManager: the bundles are engine data that can't be had here, so every load finishes at once with no asset.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AssetBundles
+{
+	/// <summary>An operation a coroutine can wait on; these all finish at once.</summary>
+	public abstract class AssetBundleLoadOperation : IEnumerator
+	{
+		public object Current { get { return null; } }
+		public bool MoveNext() { return false; }
+		public void Reset() { }
+	}
+
+	public class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
+	{
+		public readonly string assetBundleName;
+		public readonly string assetName;
+		public readonly System.Type type;
+
+		public AssetBundleLoadAssetOperation(string assetBundleName, string assetName, System.Type type)
+		{
+			this.assetBundleName = assetBundleName;
+			this.assetName = assetName;
+			this.type = type;
+		}
+
+		/// <summary>Null: no bundle can be loaded here.</summary>
+		public T GetAsset<T>() where T : Object { return null; }
+	}
+
+	public class AssetBundleLoadManifestOperation : AssetBundleLoadAssetOperation
+	{
+		public AssetBundleLoadManifestOperation(string assetBundleName) : base(assetBundleName, "AssetBundleManifest", typeof(Object)) { }
+	}
+
+	public static class AssetBundleManager
+	{
+		/// <summary>Where bundles would be downloaded from, as last set.</summary>
+		public static string BaseDownloadingURL { get; private set; }
+		/// <summary>Where encrypted bundles would be read from, as last set.</summary>
+		public static string EncryptAssetBundlePath { get; private set; }
+		/// <summary>Every operation asked for, in order.</summary>
+		public static readonly List<AssetBundleLoadAssetOperation> Requests = new List<AssetBundleLoadAssetOperation>();
+
+		public static void SetSourceAssetBundleURL(string absolutePath) { BaseDownloadingURL = absolutePath; }
+
+		public static void SetSourceEncryptAssetBundle(string absolutePath) { EncryptAssetBundlePath = absolutePath; }
+
+		public static AssetBundleLoadManifestOperation Initialize()
+		{
+			AssetBundleLoadManifestOperation operation = new AssetBundleLoadManifestOperation("AssetBundles");
+			Requests.Add(operation);
+			return operation;
+		}
+
+		public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, System.Type type)
+		{
+			AssetBundleLoadAssetOperation operation = new AssetBundleLoadAssetOperation(assetBundleName, assetName, type);
+			Requests.Add(operation);
+			return operation;
+		}
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Facebook service: there is no Facebook here, so a share is never made and the game's share window says so.
+using UnityEngine;
+
+public class FacebookHandler
+{
+	static FacebookHandler instance;
+
+	public static FacebookHandler Instance
+	{
+		get
+		{
+			if (instance == null) instance = new FacebookHandler();
+			return instance;
+		}
+	}
+
+	/// <summary>Shows the share loading window, then the result: the share could not be made.</summary>
+	public void FacebookShare()
+	{
+		Debug.Log("Facebook: share not available");
+		TutorialHandle.Instance.ShowShareFBLoading();
+		TutorialHandle.Instance.ShowShareFBResult("Share failed: Facebook is not available.");
+	}
+}

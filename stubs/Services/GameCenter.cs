@@ -1,0 +1,41 @@
+// Stand-in for the Game Center service: scores and achievement progress are logged and kept, not sent.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameCenter
+{
+	static GameCenter instance;
+
+	public static GameCenter Instance
+	{
+		get
+		{
+			if (instance == null) instance = new GameCenter();
+			return instance;
+		}
+	}
+
+	/// <summary>Every report made, oldest first, e.g. "score 12 LEADERBOARD_ID".</summary>
+	public readonly List<string> Reports = new List<string>();
+
+	public void ReportScore(long score, string leaderboardId)
+	{
+		Report("score " + score + " " + leaderboardId);
+	}
+
+	public void ReportAchievementProgress(string achievementId, double progress)
+	{
+		Report("achievement " + achievementId + " " + progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	public void ResetAchievements()
+	{
+		Report("reset achievements");
+	}
+
+	void Report(string line)
+	{
+		Reports.Add(line);
+		Debug.Log("GameCenter: " + line);
+	}
+}
