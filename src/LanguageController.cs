@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Texts of every language, read once from StreamingAssets/language.json. One lives in each scene
+/// that can change the language: it turns ON_CHANGE_LANGUAGE into ON_UPDATE_LANGUAGE, so the
+/// scene's texts reload after the new language is saved.
+/// </summary>
+public class LanguageController : MonoBehaviour
+{
+    static Dictionary<string, ListText> ListTexts;
+
+    void Awake()
+    {
+        this.RegisterListener(EVENT_ID.ON_CHANGE_LANGUAGE, (sender, param) => {
+            this.PostEvent(EVENT_ID.ON_UPDATE_LANGUAGE, param);
+        });
+    }
+
+    /// <summary>
+    /// The key's text in GameState.DataSetting.Language; a key with no entry gives the key itself.
+    /// </summary>
+    public static string getText(string key)
+    {
+        if (ListTexts == null)
+            LoadTexts();
+        ListText text;
+        if (!ListTexts.TryGetValue(key, out text))
+            return key;
+        switch (GameState.DataSetting.Language)
+        {
+            case LANGUAGE.CHINES: return text.txtChi;
+            case LANGUAGE.JAPANESE: return text.txtJpn;
+            case LANGUAGE.KOREA: return text.txtKor;
+            case LANGUAGE.VIETNAMESE: return text.txtVie;
+            case LANGUAGE.BRAZIL: return text.txtBra;
+            default: return text.txtEng;
+        }
+    }
+
+    static void LoadTexts()
+    {
+        string json = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "language.json"));
+        ListText[] texts = System.Text.Json.JsonSerializer.Deserialize<ListText[]>(json,
+            new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+        ListTexts = new Dictionary<string, ListText>();
+        foreach (ListText text in texts)
+            ListTexts[text.name] = text;
+    }
+}
