@@ -369,9 +369,8 @@ namespace UnityEngine
         static void Report(Exception e, MonoBehaviour b, string where)
         {
             string obj = ReferenceEquals(b.go, null) ? "" : " on '" + b.go.name + "'";
-            Debug.LogError(e.GetType().FullName + ": " + e.Message + " (in " + b.GetType().Name + "." + where + obj + ")");
             var frame = e.StackTrace?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System.") && !l.StartsWith("at Interop.") && !l.StartsWith("at Microsoft."));
-            if (frame != null) Console.WriteLine("   " + frame.Trim());
+            Debug.LogError(e.GetType().FullName + ": " + e.Message + " (in " + b.GetType().Name + "." + where + obj + ")" + (frame != null ? "\n   " + frame : ""));
         }
 
         // ---- coroutines ----
