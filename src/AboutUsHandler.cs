@@ -8,8 +8,6 @@ public class AboutUsHandler : MonoBehaviour {
     public static AboutUsHandler Instance;
     public Transform Content;
     public float speed = 40f;
-    // After scrolling this far the text starts again from the bottom.
-    public float scrollLength = 600f;
     Vector3 startPosition;
     bool isMoving;
 
@@ -22,8 +20,6 @@ public class AboutUsHandler : MonoBehaviour {
         if (!isMoving)
             return;
         Content.localPosition += Vector3.up * speed * Time.unscaledDeltaTime;
-        if (Content.localPosition.y - startPosition.y > scrollLength)
-            Content.localPosition = startPosition;
     }
     public void StartMove()
     {
