@@ -277,7 +277,16 @@ namespace UnityEngine
         public void Stop() => playing = false;
         public void Pause() => playing = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
+        /// <summary>Plays the clip through a new "One shot audio" object at the position, gone once the clip ends.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+            if (clip == null) return;
+            var go = new GameObject("One shot audio");
+            go.transform.position = position;
+            var source = go.AddComponent<AudioSource>();
+            source.clip = clip; source.volume = volume; source.Play();
+            Object.Destroy(go, clip.length);
+        }
     }
 
     public class AudioListener : Behaviour
