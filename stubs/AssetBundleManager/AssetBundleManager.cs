@@ -1,4 +1,4 @@
-// Stand-in for Unity's AssetBundleManager: the bundles are engine data that can't be had here, so every load finishes at once with no asset.
+// Stand-in for Unity's AssetBundleManager: the bundles are engine data that can't be had here, so every load finishes at once with no asset unless the host hands one in.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,8 +26,13 @@ namespace AssetBundles
 			this.type = type;
 		}
 
-		/// <summary>Null: no bundle can be loaded here.</summary>
-		public T GetAsset<T>() where T : Object { return null; }
+		/// <summary>The asset the host handed in for this bundle and name, else null: no bundle can be loaded here.</summary>
+		public T GetAsset<T>() where T : Object
+		{
+			Object asset;
+			AssetBundleManager.Assets.TryGetValue(assetBundleName + "/" + assetName, out asset);
+			return asset as T;
+		}
 	}
 
 	public class AssetBundleLoadManifestOperation : AssetBundleLoadAssetOperation
@@ -41,6 +46,8 @@ namespace AssetBundles
 		public static string BaseDownloadingURL { get; private set; }
 		/// <summary>Where encrypted bundles would be read from, as last set.</summary>
 		public static string EncryptAssetBundlePath { get; private set; }
+		/// <summary>What the host hands in, by "bundle/asset" (e.g. "matrix/0_2/Level_0_2"); empty unless a host fills it.</summary>
+		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 		/// <summary>Every operation asked for, in order.</summary>
 		public static readonly List<AssetBundleLoadAssetOperation> Requests = new List<AssetBundleLoadAssetOperation>();
 
