@@ -76,6 +76,9 @@ public abstract class TankController : MonoBehaviour
         if (pooled)
         {
             shot.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            // A reused shell still points at its last explosion, which would keep it from exploding again.
+            ArtilleryBulletController shell = controller as ArtilleryBulletController;
+            if (shell != null) shell.explosive = null;
             controller.ResetBullet();
         }
     }

@@ -255,6 +255,7 @@ namespace Game.Tests
             var play = (GamePlay)Go("GamePlay").AddComponent(gamePlayType);
             play.quest = quest;
             play.maxQ = maxQ;
+            play.EnemyList = new List<EnemyController>();
             play.Tank_Model = new[] { TankModel(), TankModel(), TankModel(), TankModel(), TankModel() };
             play.ShieldPrejab = EngineHost.Prefab("Shield");
             play.ShieldPrejab.AddComponent<Item>().type = ITEMTYPE.SHIELD;
