@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Does the engine's part for the game's first scene, "0.Loading": builds the scene's objects, runs
-/// its frames for a couple of seconds and prints what a player would see, then the engine's log.
+/// its frames for a couple of seconds and prints what a player would see and where loading
+/// stopped (the engine's log prints as it comes).
 /// Saved data lives in a folder that survives runs, so a second run finds it.
 /// </summary>
 static class Program
@@ -40,10 +41,9 @@ static class Program
         Console.WriteLine("Client config: downloaded " + ClientConfig.IsDownloaded + ", version " + ClientConfig.Version);
         Console.WriteLine("Loading screen: \"" + loading.lbl_Status.text + "\" " + update.lbl_Percent.text
                           + " (bar " + update.ProgressFill.fillAmount + ")");
-        Console.WriteLine("Resources loaded: " + (AtlasMgr.Instance.AtlatLoaded ? "yes" : "no, loading stopped (see the log below)"));
-        Console.WriteLine("Log (" + EngineHost.Errors.Count + " error(s)):");
-        foreach (string line in EngineHost.Log)
-            Console.WriteLine((EngineHost.Errors.Contains(line) ? "  error: " : "  ") + line);
+        Console.WriteLine("Resources loaded: " + (AtlasMgr.Instance.AtlatLoaded ? "yes" : "no, loading stopped"));
+        // The engine's log was printed above as it came; where loading stopped is its first error.
+        Console.WriteLine(EngineHost.Errors.Count == 0 ? "No errors logged." : "Loading stopped at: " + EngineHost.Errors[0]);
         return 0;
     }
 }

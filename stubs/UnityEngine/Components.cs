@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
@@ -15,17 +14,13 @@ namespace UnityEngine
         public int width { get; set; }
         public int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
-        public TextureFormat format { get; private set; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
         public void Compress(bool highQuality) { }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         /// <summary>Takes the size from a PNG or JPEG header; false (texture unchanged) for anything else.</summary>
         public bool LoadImage(byte[] data)
@@ -69,8 +64,6 @@ namespace UnityEngine
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color[] colors { get; set; } = new Color[0];
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; tangents = new Vector4[0]; colors = new Color[0]; }
     }
 
@@ -80,8 +73,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
     }
     public class MeshRenderer : Renderer { }
     public class ParticleSystemRenderer : Renderer { public Mesh mesh { get; set; } }
@@ -95,9 +86,8 @@ namespace UnityEngine
     /// <summary>A plain pinhole camera looking along its forward over a 1280x720 screen.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
         public bool orthographic;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -111,8 +101,6 @@ namespace UnityEngine
         }
         public static Camera current => main;
         public float aspect => Screen.width / (float)Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         float HalfHeight(float z) => orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
@@ -129,7 +117,6 @@ namespace UnityEngine
             float h = HalfHeight(v.z);
             return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 o = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
@@ -138,11 +125,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(new Vector3(s.x / Screen.width, s.y / Screen.height, 0f));
     }
 
-    public class Light : Behaviour
-    {
-        public float intensity = 1f, range = 10f;
-        public Color color = Color.white;
-    }
+    public class Light : Behaviour { }
 
     public struct ParticleCollisionEvent
     {
@@ -158,7 +141,6 @@ namespace UnityEngine
         float startedAt;
 
         public bool isPlaying => playing && (loop || Time.time - startedAt < duration);
-        public bool isStopped => !isPlaying;
         public void Play() => Play(true);
         public void Play(bool withChildren)
         {
@@ -167,7 +149,6 @@ namespace UnityEngine
         }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (var p in Children()) p.Stop(false); }
-        public void Pause() => playing = false;
         public void Clear(bool withChildren = true) { }
         public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
@@ -194,66 +175,51 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public void AddForce(Vector3 force) => velocity += force;
         public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
+    public class BoxCollider : Collider { }
+    public class SphereCollider : Collider { }
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
-        public Vector3 point { get; }
+        public ContactPoint(Vector3 normal) { this.normal = normal; }
         public Vector3 normal { get; }
     }
 
     public class Collision
     {
-        public Collision(GameObject other, ContactPoint[] contacts = null, Vector3 relativeVelocity = default(Vector3))
+        public Collision(GameObject other, ContactPoint[] contacts = null)
         {
-            gameObject = other; this.contacts = contacts ?? new ContactPoint[0]; this.relativeVelocity = relativeVelocity;
+            gameObject = other; this.contacts = contacts ?? new ContactPoint[0];
         }
         public GameObject gameObject { get; }
         public Collider collider => gameObject?.GetComponent<Collider>();
         public Transform transform => gameObject?.transform;
-        public Rigidbody rigidbody => gameObject?.GetComponent<Rigidbody>();
         public ContactPoint[] contacts { get; }
-        public Vector3 relativeVelocity { get; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Transform transform => collider?.transform;
     }
 
     /// <summary>No physics scene: casts hit nothing.</summary>
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = -1) => false;
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
     }
 
     public class AudioClip : Object
@@ -268,15 +234,10 @@ namespace UnityEngine
         float startedAt;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying => playing && (loop || clip == null || Time.unscaledTime - startedAt < clip.length);
         public void Play() { playing = true; startedAt = Time.unscaledTime; }
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         /// <summary>Plays the clip through a new "One shot audio" object at the position, gone once the clip ends.</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
         {
@@ -292,23 +253,12 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         internal string state;
-        public float speed { get; set; } = 1f;
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => state = stateName;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -326,11 +276,9 @@ namespace UnityEngine
         float startedAt;
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public bool isPlaying => playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || clip == null || Time.time - startedAt < clip.length);
         public bool Play() { playing = true; startedAt = Time.time; return true; }
         public bool Play(string animation) => Play();
-        public bool IsPlaying(string name) => isPlaying;
         public void Stop() => playing = false;
         public void Stop(string name) => playing = false;
     }

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         /// <summary>Every logged line / every error (Debug.LogError and exceptions thrown by scripts).</summary>
         public static readonly List<string> Log = new List<string>(), Errors = new List<string>();
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -37,8 +35,8 @@ namespace UnityEngine
             foreach (var go in objects) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loads.Clear();
             scenes.Clear(); resources.Clear(); particleHits.Clear(); built.Clear(); Log.Clear(); Errors.Clear();
-            activeScene = lastScene = ""; buildingScene = null; inStep = false; QuitRequested = false;
-            Time.Reset(); AudioListener.volume = 1f; AudioListener.pause = false;
+            activeScene = lastScene = ""; buildingScene = null; inStep = false;
+            Time.Reset(); AudioListener.volume = 1f;
             Application.SetPaths(persistentDataPath, streamingAssetsPath);
             PlayerPrefs.Load();
         }
@@ -454,8 +452,6 @@ namespace UnityEngine
         {
             foreach (var i in invokes) if (i.owner == b && (name == null || i.name == name)) i.cancelled = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour b, string name) => invokes.Any(i => !i.cancelled && i.owner == b && (name == null || i.name == name));
 
         static void RunInvokes()
         {

@@ -16,11 +16,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
 
         internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f; frameCount = 0; timeScale = 1f; }
         internal static void Advance(float dt)
@@ -50,15 +47,9 @@ namespace UnityEngine
         public static string dataPath => AppContext.BaseDirectory;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static bool runInBackground { get; set; }
-        public static string loadedLevelName => SceneManager.GetActiveScene().name;
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
-        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-        public static void Quit() { PlayerPrefs.Save(); EngineHost.QuitRequested = true; Debug.Log("Application.Quit"); }
     }
 
     public static class Screen
@@ -92,7 +83,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => data.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => data.ints.ContainsKey(key) || data.floats.ContainsKey(key) || data.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Remove(key);
         public static void DeleteAll() => data = new Data();
     }
 
@@ -114,16 +104,10 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write("", message, false);
         public static void Log(object message, Object context) => Write("", message, false);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args), false);
         public static void LogWarning(object message) => Write("Warning: ", message, false);
         public static void LogWarning(object message, Object context) => Write("Warning: ", message, false);
         public static void LogError(object message) => Write("Error: ", message, true);
         public static void LogError(object message, Object context) => Write("Error: ", message, true);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args), true);
-        public static void LogException(Exception e) => Write("Error: ", e.GetType().FullName + ": " + e.Message, true);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-        public static bool isDebugBuild => true;
     }
 
     public static class JsonUtility
@@ -131,8 +115,6 @@ namespace UnityEngine
         static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, opts);
         public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, opts);
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions { IncludeFields = true, WriteIndented = prettyPrint });
     }
 
     /// <summary>Reads a local file (file:// URL or plain path) at once.</summary>
@@ -164,23 +146,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => p(); }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -209,18 +174,10 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        public Scene(string name) { this.name = name; }
-        public string name { get; }
-        public bool isLoaded => true;
-    }
-
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.QueueLoad(sceneName, mode, true);
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.QueueLoad(sceneName, mode, false);
         public static bool UnloadScene(string sceneName) { EngineHost.UnloadScene(sceneName); return true; }
-        public static Scene GetActiveScene() => new Scene(EngineHost.activeScene);
     }
 }

@@ -226,6 +226,35 @@ namespace Game.Tests
             NoErrors();
         }
 
+        // Job 12 rule: the player turret needs item 6 bought (only this test grants it) and serves once a level.
+        [Fact]
+        public void PlayerTurret_NeedsItem6AndServesOncePerLevel()
+        {
+            Scenes.Persistent();
+            EngineHost.Step();
+            GamePlay play = Scenes.Level(0, 1);
+            Frames(3.5f);
+            EngineHost.AddResource("Prefabs/Tank/Player/PlayerTurret", EngineHost.Prefab("PlayerTurret"));
+            play.btn_PlayerTurret = Scenes.Add<UIButton>("btn_PlayerTurret");
+            EventDelegate.Set(play.btn_PlayerTurret.onClick, play.btn_PlayerTurret_Click);
+            Click(play.btn_PlayerTurret);
+            Assert.Null(GameObject.Find("PlayerTurret(Clone)"));
+            Assert.True(play.btn_PlayerTurret.enabled);
+
+            GameState.DataPlayer.ListItemTank[6] = 1;
+            play.playerController.transform.position = new Vector3(4, 0, 2);
+            Click(play.btn_PlayerTurret);
+            GameObject turret = GameObject.Find("PlayerTurret(Clone)");
+            Assert.Equal(new Vector3(4, 0, 2), turret.transform.position);
+            Assert.False(play.btn_PlayerTurret.enabled);
+            Assert.Equal(play.btn_PlayerTurret.disabledColor, play.btn_PlayerTurret.defaultColor);
+            Object.Destroy(turret);
+            EngineHost.Step();
+            play.btn_PlayerTurret_Click();
+            Assert.Null(GameObject.Find("PlayerTurret(Clone)"));
+            NoErrors();
+        }
+
         // Job 13: pause freezes and slides the window in with the banner; resume slides it back and only then runs the world.
         [Fact]
         public void Pause_ThenResumeAfterTheSlide()
