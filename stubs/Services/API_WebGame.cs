@@ -4,16 +4,7 @@ using UnityEngine;
 
 public class API_WebGame
 {
-	static API_WebGame instance;
-
-	public static API_WebGame Instance
-	{
-		get
-		{
-			if (instance == null) instance = new API_WebGame();
-			return instance;
-		}
-	}
+	public static readonly API_WebGame Instance = new API_WebGame();
 
 	/// <summary>Every line put, oldest first, e.g. "TRACKING LoadLevel Level_0_0".</summary>
 	public readonly List<string> Logs = new List<string>();

@@ -3,16 +3,7 @@ using UnityEngine;
 
 public class AdMobHandler
 {
-	static AdMobHandler instance;
-
-	public static AdMobHandler Instance
-	{
-		get
-		{
-			if (instance == null) instance = new AdMobHandler();
-			return instance;
-		}
-	}
+	public static readonly AdMobHandler Instance = new AdMobHandler();
 
 	public BannerView bannerView = new BannerView();
 	public InterstitialAd interstitial = new InterstitialAd();

@@ -3,16 +3,7 @@ using UnityEngine;
 
 public class FacebookHandler
 {
-	static FacebookHandler instance;
-
-	public static FacebookHandler Instance
-	{
-		get
-		{
-			if (instance == null) instance = new FacebookHandler();
-			return instance;
-		}
-	}
+	public static readonly FacebookHandler Instance = new FacebookHandler();
 
 	/// <summary>Shows the share loading window, then the result: the share could not be made.</summary>
 	public void FacebookShare()

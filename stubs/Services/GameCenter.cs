@@ -4,16 +4,7 @@ using UnityEngine;
 
 public class GameCenter
 {
-	static GameCenter instance;
-
-	public static GameCenter Instance
-	{
-		get
-		{
-			if (instance == null) instance = new GameCenter();
-			return instance;
-		}
-	}
+	public static readonly GameCenter Instance = new GameCenter();
 
 	/// <summary>Every report made, oldest first, e.g. "score 12 LEADERBOARD_ID".</summary>
 	public readonly List<string> Reports = new List<string>();
