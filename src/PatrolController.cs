@@ -24,7 +24,7 @@ public class PatrolController : MonoBehaviour
     /// Waits a frame so a route set after spawning (defend mode) is in place, then queues every
     /// point.
     /// </summary>
-    protected IEnumerator DelayedMove()
+    public IEnumerator DelayedMove()
     {
         yield return null;
         IUnitFacade unit = gameObject.GetUnitFacade();

@@ -15,6 +15,7 @@ public class TankEnemyController : EnemyController
     // Set by the navigation handlers when the unit is stuck or has no route.
     [HideInInspector] public bool isDestination;
     protected IUnitFacade _unit;
+    bool _isChasing;
 
     /// <summary>
     /// Units that handle navigation messages (the bosses) are subscribed here; they unsubscribe
@@ -32,8 +33,17 @@ public class TankEnemyController : EnemyController
     void Update()
     {
         FindTarget();
-        if (_isDetect && _isFace) Attack();
-        else Rotate2Move();
+        if (_isDetect && _isFace)
+        {
+            _isChasing = true;
+            Attack();
+            return;
+        }
+        Rotate2Move();
+        // A chase took the unit off its patrol route (defend mode): it goes back to the route.
+        PatrolController patrol = GetComponent<PatrolController>();
+        if (_isChasing && patrol != null) StartCoroutine(patrol.DelayedMove());
+        _isChasing = false;
     }
 
     public override void Aim()
@@ -65,9 +75,7 @@ public class TankEnemyController : EnemyController
     /// </summary>
     protected bool Stop2Shoot()
     {
-        if (fdistance > rangeStopShoot) return false;
-        _unit.Stop();
-        return true;
+        return fdistance <= rangeStopShoot;
     }
 
     /// <summary>
@@ -77,9 +85,6 @@ public class TankEnemyController : EnemyController
     {
         if (isShow || !other.gameObject.tag.Equals("Player")) return;
         isShow = true;
-        if (this is BossZone1Controller) ((BossZone1Controller)this).StartFighting();
-        if (this is BossZone2Controller) ((BossZone2Controller)this).StartFighting();
-        if (this is BossZone3Controller) ((BossZone3Controller)this).StartFighting();
-        if (this is BossZone4Controller) ((BossZone4Controller)this).StartFighting();
+        SendMessage("StartFighting", null, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -8,8 +8,6 @@ namespace Apex.Units
 {
 	public interface IUnitFacade
 	{
-		GameObject gameObject { get; }
-		Vector3 position { get; }
 		float speed { get; set; }
 		bool isMoving { get; }
 		void MoveTo(Vector3 destination, bool append);
@@ -26,7 +24,6 @@ namespace Apex.Units
 		float _speed = 5f;
 		readonly List<Vector3> destinations = new List<Vector3>();
 
-		public Vector3 position { get { return transform.position; } }
 		public float speed { get { return _speed; } set { _speed = value; } }
 		public bool isMoving { get { return destinations.Count > 0; } }
 

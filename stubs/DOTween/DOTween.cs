@@ -51,7 +51,6 @@ namespace DG.Tweening
 
 	public abstract class Tween
 	{
-		internal Ease ease = Ease.Linear;
 		internal bool isIndependentUpdate;
 		internal TweenCallback onComplete;
 
@@ -64,17 +63,15 @@ namespace DG.Tweening
 		readonly Transform target;
 		readonly Vector3 endValue;
 		readonly float duration;
-		readonly bool snapping;
 		Vector3 startValue;
 		bool started;
 		float elapsed;
 
-		internal Tweener(Transform target, Vector3 endValue, float duration, bool snapping)
+		internal Tweener(Transform target, Vector3 endValue, float duration)
 		{
 			this.target = target;
 			this.endValue = endValue;
 			this.duration = duration;
-			this.snapping = snapping;
 		}
 
 		internal override bool Advance(float dt)
@@ -87,9 +84,7 @@ namespace DG.Tweening
 			}
 			elapsed += dt;
 			float t = duration > 0f ? Mathf.Clamp01(elapsed / duration) : 1f;
-			Vector3 pos = Vector3.Lerp(startValue, endValue, t);
-			if (snapping) pos = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), Mathf.Round(pos.z));
-			target.position = pos;
+			target.position = Vector3.Lerp(startValue, endValue, t);
 			if (t < 1f) return true;
 			if (onComplete != null) onComplete();
 			return false;
@@ -98,9 +93,9 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
 		{
-			Tweener tweener = new Tweener(target, endValue, duration, snapping);
+			Tweener tweener = new Tweener(target, endValue, duration);
 			DOTween.Add(tweener);
 			return tweener;
 		}
@@ -108,9 +103,9 @@ namespace DG.Tweening
 
 	public static class TweenSettingsExtensions
 	{
+		// Linear is the only ease the game uses, and the tweens are linear.
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
 		{
-			t.ease = ease;
 			return t;
 		}
 

@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly List<(ParticleSystem ps, GameObject other, ParticleCollisionEvent e)> particleHits = new List<(ParticleSystem, GameObject, ParticleCollisionEvent)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
-        internal static string activeScene = "", lastScene = "", buildingScene;
+        internal static string activeScene = "", buildingScene;
         static readonly List<GameObject> built = new List<GameObject>();
         static bool inStep, makingAsset;
 
@@ -35,7 +35,7 @@ namespace UnityEngine
             foreach (var go in objects) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loads.Clear();
             scenes.Clear(); resources.Clear(); particleHits.Clear(); built.Clear(); Log.Clear(); Errors.Clear();
-            activeScene = lastScene = ""; buildingScene = null; inStep = false;
+            activeScene = ""; buildingScene = null; inStep = false;
             Time.Reset(); AudioListener.volume = 1f;
             Application.SetPaths(persistentDataPath, streamingAssetsPath);
             PlayerPrefs.Load();
@@ -56,7 +56,7 @@ namespace UnityEngine
                         var m = FindMethod(b.GetType(), "Start", 0);
                         if (m == null) continue;
                         object r = Call(b, m, null);
-                        if (r is IEnumerator e && !b.destroyed && b.go.activeInHierarchy) StartCoroutine(b, e, null);
+                        if (r is IEnumerator e && !b.destroyed && b.go.activeInHierarchy) StartCoroutine(b, e);
                     }
                 foreach (var b in snap) if (Live(b) && b.started && b.isActiveAndEnabled) Send0(b, "Update");
                 RunCoroutines(false);
@@ -115,7 +115,7 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             if (makingAsset) go.isAsset = true; else objects.Add(go);
-            go.scene = buildingScene ?? lastScene;
+            go.scene = buildingScene ?? activeScene;
             // a scene's objects get their Awake/OnEnable once the whole scene is built, as in a scene load
             if (buildingScene != null && !makingAsset) { go.building = true; built.Add(go); }
         }
@@ -373,7 +373,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.destroyed || owner.go == null || !owner.go.activeInHierarchy)
@@ -381,7 +381,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, method = method };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             owner.routines.Add(co);
             coroutines.Add(co);
@@ -453,22 +453,20 @@ namespace UnityEngine
             foreach (var i in invokes) if (i.owner == b && (name == null || i.name == name)) i.cancelled = true;
         }
 
+        // A due invoke runs once a frame at most; a repeating one is due again rate seconds later.
         static void RunInvokes()
         {
             foreach (var inv in invokes.ToArray())
             {
-                while (!inv.cancelled && Time.time >= inv.at)
-                {
-                    var b = inv.owner;
-                    if (b.destroyed || b.go.destroyed) { inv.cancelled = true; break; }
-                    if (!b.go.activeInHierarchy) break;
-                    var m = FindMethod(b.GetType(), inv.name, 0);
-                    if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + inv.name + " couldn't be called."); inv.cancelled = true; break; }
-                    if (inv.rate < 0f) inv.cancelled = true;
-                    else inv.at += inv.rate;
-                    Call(b, m, null);
-                    if (inv.rate <= 0f) break;
-                }
+                if (inv.cancelled || Time.time < inv.at) continue;
+                var b = inv.owner;
+                if (b.destroyed || b.go.destroyed) { inv.cancelled = true; continue; }
+                if (!b.go.activeInHierarchy) continue;
+                var m = FindMethod(b.GetType(), inv.name, 0);
+                if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + inv.name + " couldn't be called."); inv.cancelled = true; continue; }
+                if (inv.rate < 0f) inv.cancelled = true;
+                else inv.at = Time.time + inv.rate;
+                Call(b, m, null);
             }
             invokes.RemoveAll(i => i.cancelled);
         }
@@ -495,7 +493,6 @@ namespace UnityEngine
                         if (!go.destroyed && go.tr.parentT == null && !go.dontDestroy) DestroyNow(go);
                     activeScene = op.sceneName;
                 }
-                lastScene = op.sceneName;
                 if (scenes.TryGetValue(op.sceneName, out var build))
                 {
                     buildingScene = op.sceneName;

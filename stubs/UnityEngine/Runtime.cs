@@ -155,7 +155,6 @@ namespace UnityEngine
         internal int waitFrame;
         internal float until;
         internal bool done;
-        internal string method;
     }
 
     public class AsyncOperation : YieldInstruction

@@ -143,6 +143,28 @@ public class TankTests : GameTest
         NoErrors();
     }
 
+    // Job 19 rule: a patrolling tank that chased the player goes back to its route once the player is gone.
+    [Fact]
+    public void EnemyTankReturnsToItsPatrolRouteAfterAChase()
+    {
+        TankEnemyController enemy = null;
+        Transform end = null;
+        Tanks.Play(() =>
+        {
+            enemy = Tanks.Tank("Normal", 0, 6);
+            end = Tanks.At(20, 20);
+            var route = Scenes.Add<PatrolRoute>("Route");
+            route.points = new[] { end };
+            enemy.gameObject.AddComponent<PatrolController>().route = route;
+        });
+        Assert.True(enemy._isDetect);
+        GamePlay.Instance.playerController.transform.position = new Vector3(0, 0, -50);
+        Vector3 chasedTo = enemy.transform.position;
+        Frames(2f);
+        Assert.True(Vector3.Distance(enemy.transform.position, end.position) < Vector3.Distance(chasedTo, end.position) - 1f);
+        NoErrors();
+    }
+
     // Job 19 rules
     [Fact]
     public void EnemyTankPrefersTheProtectedTankWidensRangeWhenHitAndCountsItsDeath()
