@@ -14,6 +14,7 @@ public class HomeHandler : MonoBehaviour {
     void Awake()
     {
         Instance = this;
+        GameState.currSceen = "1.Home";
     }
     /// <summary>
     /// 1 slides the menu out, 0 brings it back.

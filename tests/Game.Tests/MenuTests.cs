@@ -1,6 +1,7 @@
 using System.Linq;
 using AssetBundles;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -19,15 +20,16 @@ namespace Game.Tests
         public void Job6_OptionsOpenAboutUsAndCloseSlideOnUnscaledTimeAndMoveTheHomeMenu()
         {
             Scenes.Persistent();
-            HomeHandler home = Scenes.Wire(Scenes.Add<HomeHandler>("HomeHandler"));
-            home.MenuMoveTo.position = new Vector3(-20, 0, 0);
             OptionsHandler options = OptionsHandler.Instance;
             options.BgMoveFrom.position = new Vector3(0, 10, 0);
             options.ButtonMoveFrom.position = new Vector3(0, -10, 0);
             options.OptionsMoveFrom.position = new Vector3(20, 0, 0);
             options.OptionsMoveTo.position = new Vector3(1, 1, 0);
+            HomeHandler home = null;
+            EngineHost.AddScene("1.Home", () => home = Scenes.Wire(Scenes.Add<HomeHandler>("HomeHandler")));
+            SceneManager.LoadScene("1.Home", LoadSceneMode.Additive);
             EngineHost.Step();
-            GameState.currSceen = "1.Home";
+            home.MenuMoveTo.position = new Vector3(-20, 0, 0);
             Assert.Equal(options.BgMoveFrom.position, options.Background.transform.position);
             Time.timeScale = 0;
 
