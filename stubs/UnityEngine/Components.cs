@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: rendering, camera, particles, physics, audio and animation (they hold values and draw or simulate nothing).
+// Stand-in for the Unity engine: rendering, camera, particles, physics, audio and animation (they hold values and draw or simulate nothing; line casts test colliders as boxes).
 using System;
 using System.Collections.Generic;
 
@@ -184,7 +184,11 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
     }
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
     public class SphereCollider : Collider { }
 
     public struct ContactPoint
@@ -211,15 +215,42 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
-    /// <summary>No physics scene: casts hit nothing.</summary>
+    /// <summary>
+    /// No physics simulation. A line cast tests the segment against the enabled colliders of active objects on the mask's
+    /// layers, each an axis-aligned box (a BoxCollider's center and size, else a unit box, scaled by its transform;
+    /// rotation ignored), and reports the nearest; as in the engine, a collider the segment starts inside is not hit.
+    /// </summary>
     public static class Physics
     {
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = -1) => false;
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) { hitInfo = default(RaycastHit); return false; }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1)
+        {
+            hitInfo = default(RaycastHit);
+            float nearest = float.PositiveInfinity;
+            Vector3 d = end - start;
+            foreach (var go in EngineHost.objects)
+            {
+                if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (var c in go.comps)
+                {
+                    if (!(c is Collider col) || !col.enabled || col.destroyed) continue;
+                    var box = col as BoxCollider;
+                    Vector3 scale = go.transform.lossyScale;
+                    Vector3 mid = go.transform.position + Vector3.Scale(scale, box != null ? box.center : Vector3.zero);
+                    Vector3 half = Vector3.Scale(scale, box != null ? box.size : Vector3.one) * 0.5f;
+                    float enter = 0f, exit = 1f;
+                    for (int i = 0; i < 3 && enter <= exit; i++)
+                    {
+                        float lo = mid[i] - Math.Abs(half[i]), hi = mid[i] + Math.Abs(half[i]);
+                        if (d[i] == 0f) { if (start[i] < lo || start[i] > hi) exit = -1f; continue; }
+                        float a = (lo - start[i]) / d[i], b = (hi - start[i]) / d[i];
+                        enter = Math.Max(enter, Math.Min(a, b));
+                        exit = Math.Min(exit, Math.Max(a, b));
+                    }
+                    if (enter > 0f && enter <= exit && enter < nearest) { nearest = enter; hitInfo.collider = col; }
+                }
+            }
+            return hitInfo.collider != null;
+        }
     }
 
     public class AudioClip : Object

@@ -143,6 +143,28 @@ public class TankTests : GameTest
         NoErrors();
     }
 
+    // Job 19 rule: a wall on layer 9 blocks the line of sight; on another layer it does not.
+    [Fact]
+    public void EnemyTankDoesNotSeeOrShootThroughAWall()
+    {
+        TankEnemyController enemy = null;
+        GameObject wall = null;
+        Tanks.Play(() =>
+        {
+            enemy = Tanks.Tank("Hunter", 0, 6);
+            wall = Scenes.Go("Wall");
+            wall.layer = 9;
+            wall.transform.position = new Vector3(0, 0, 1.5f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
+        });
+        Assert.True(enemy._isDetect && !enemy._isFace);
+        Assert.Equal(0, Tanks.Count("ShotE"));
+        wall.layer = 0;
+        Frames(1f);
+        Assert.True(enemy._isFace && Tanks.Count("ShotE") > 0);
+        NoErrors();
+    }
+
     // Job 19 rule: a patrolling tank that chased the player goes back to its route once the player is gone.
     [Fact]
     public void EnemyTankReturnsToItsPatrolRouteAfterAChase()
