@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// A pick-up: when the player touches it, the Item on this object applies its effect by type, the
@@ -28,7 +27,7 @@ public class ItemController : MonoBehaviour
                 ShowOnce(ref tut.is_Tut_ItemShield, "is_Tut_ItemShield", TutorialHandle.TUTORIAL.ITEM_SHIELD);
                 break;
             case ITEMTYPE.NITRO:
-                player.StartCoroutine(Nitro(player, item.speed, item.time2End));
+                player.StartCoroutine(player.ChangeSpeedFor(item.speed, item.time2End));
                 ShowOnce(ref tut.is_Tut_ItemNitrol, "is_Tut_ItemNitrol", TutorialHandle.TUTORIAL.ITEM_NITROL);
                 break;
             case ITEMTYPE.GOLD:
@@ -68,16 +67,6 @@ public class ItemController : MonoBehaviour
     {
         bullet.maxShoot = Mathf.Max(bullet.maxShoot, Mathf.Min(bullet.maxShoot + shots, player.imaxBullet));
         GamePlay.Instance.lbl_BulletUpdate();
-    }
-
-    /// <summary>
-    /// Runs on the player, as this item is gone by the time it ends.
-    /// </summary>
-    static IEnumerator Nitro(PlayerController player, float rate, float time)
-    {
-        player.ChangeSpeed(rate);
-        yield return new WaitForSeconds(time);
-        player.ChangeSpeed(1f / rate);
     }
 
     static void ShowOnce(ref int flag, string key, TutorialHandle.TUTORIAL tutorial)

@@ -151,6 +151,32 @@ public class PlayerController : TankController
     }
 
     /// <summary>
+    /// A slow trap (a Trap with a speed) slows the tank by its speed for time2EndEffect seconds, and
+    /// the zone-1 boss fires only rockets for as long.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        Trap trap = other.GetComponent<Trap>();
+        if (trap == null || trap.speed <= 0f) return;
+        StartCoroutine(ChangeSpeedFor(trap.speed, trap.time2EndEffect));
+        foreach (EnemyController enemy in GamePlay.Instance.EnemyList)
+        {
+            BossZone1Controller boss = enemy as BossZone1Controller;
+            if (boss != null) boss.Change2SlowAction(trap.time2EndEffect);
+        }
+    }
+
+    /// <summary>
+    /// Runs on the player, so it ends even when the item or trap that started it is gone.
+    /// </summary>
+    public IEnumerator ChangeSpeedFor(float rate, float time)
+    {
+        ChangeSpeed(rate);
+        yield return new WaitForSeconds(time);
+        ChangeSpeed(1f / rate);
+    }
+
+    /// <summary>
     /// The bar shows the absolute temperature. At minTemp the player is frozen, which spares it
     /// from the zone-4 boss's ultimate: the boss is told when the freeze starts and ends.
     /// </summary>

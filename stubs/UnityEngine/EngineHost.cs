@@ -135,7 +135,7 @@ namespace UnityEngine
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (Component)New(type);
             c.go = go;
             go.comps.Add(c);
             if (go.isAsset) return c;
@@ -152,6 +152,19 @@ namespace UnityEngine
             }
             else if (c is ParticleSystem ps && ps.playOnAwake && go.activeInHierarchy) ps.Play(false);
             return c;
+        }
+
+        // As the engine does, a script without a parameterless constructor is made without running its constructor;
+        // the engine's own base classes are still set up.
+        static object New(Type type)
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(any, Type.EmptyTypes) != null) return Activator.CreateInstance(type, true);
+            object obj = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type t = type.BaseType;
+            while (t.GetConstructor(any, Type.EmptyTypes) == null) t = t.BaseType;
+            t.GetConstructor(any, Type.EmptyTypes).Invoke(obj, null);
+            return obj;
         }
 
         /// <summary>The object's activeInHierarchy turned to <paramref name="on"/>: messages to it and its active children.</summary>
@@ -281,7 +294,7 @@ namespace UnityEngine
             foreach (var c in src.comps)
             {
                 if (c is Transform) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
+                var n = (Component)New(c.GetType());
                 n.go = go; go.comps.Add(n); map[c] = n;
                 if (c is Behaviour sb) ((Behaviour)n).en = sb.en;
                 if (n is MonoBehaviour mb) behaviours.Add(mb);

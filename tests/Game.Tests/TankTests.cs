@@ -74,6 +74,22 @@ static class Tanks
     public static List<Transform> Cloned(string name) =>
         new List<Transform>(GameObject.Find("Clone").GetComponentsInChildren<Transform>(true)).FindAll(t => t.name == name);
 
+    // Enemy shots that appear (new or taken from the pool) over the time: rockets, and other shots.
+    public static (int, int) EnemyShotsFired(float seconds)
+    {
+        var before = new HashSet<GameObject>(GameObject.FindGameObjectsWithTag("ShotE"));
+        int rockets = 0, others = 0;
+        for (int frame = 0; frame < seconds * 30; frame++)
+        {
+            EngineHost.Step();
+            GameObject[] shots = GameObject.FindGameObjectsWithTag("ShotE");
+            foreach (GameObject shot in shots)
+                if (!before.Contains(shot)) { if (shot.name == "Rocket(Clone)") rockets++; else others++; }
+            before = new HashSet<GameObject>(shots);
+        }
+        return (rockets, others);
+    }
+
     public static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
     public static Collider PlayerCollider => GamePlay.Instance.playerController.GetComponent<Collider>();
@@ -232,6 +248,10 @@ public class TankTests : GameTest
             boss.TminMap = Tanks.At(-3, -3);
             boss.TmaxMap = Tanks.At(3, 3);
             boss.PfbSlowTrap = EngineHost.Prefab("SlowTrap");
+            boss.PfbSlowTrap.AddComponent<BoxCollider>().isTrigger = true;
+            Trap slow = boss.PfbSlowTrap.AddComponent<Trap>();
+            slow.speed = 0.5f;
+            slow.time2EndEffect = 2;
             boss.PfbWarning = EngineHost.Prefab("Warning");
         }, 0, 8, QUEST.BOSS);
         Tanks.Fight(boss);
@@ -246,6 +266,16 @@ public class TankTests : GameTest
         Assert.All(traps, t => Assert.True(!t.gameObject.activeSelf && Mathf.Abs(t.position.x) < 1 && Mathf.Abs(t.position.z) < 1));
         Frames(2f);
         Assert.All(traps, t => Assert.True(t.gameObject.activeSelf));
+
+        // The player runs into a shown slow trap: slowed, and the boss fires only rockets, both for 2 s.
+        PlayerController player = GamePlay.Instance.playerController;
+        float speed = player.tank.speed;
+        EngineHost.SendMessage(player.gameObject, "OnTriggerEnter", traps[0].GetComponent<Collider>());
+        (int rockets, int spreads) = Tanks.EnemyShotsFired(1.9f);
+        Assert.Equal((speed * 0.5f, (int)TankEnemyController.Action.SLOW), (player.tank.speed, boss.action));
+        Assert.True(rockets > 0 && spreads == 0);
+        Frames(0.2f);
+        Assert.Equal((speed, (int)TankEnemyController.Action.ANGRY), (player.tank.speed, boss.action));
 
         var stuck = new UnitNavigationEventMessage(boss.gameObject) { eventCode = Event.Stuck };
         var later = new UnitNavigationEventMessage(boss.gameObject) { eventCode = Event.WaypointReached };
