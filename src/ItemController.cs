@@ -32,6 +32,8 @@ public class ItemController : MonoBehaviour
                 break;
             case ITEMTYPE.GOLD:
                 GamePlay.Instance.currCoin += item.gold;
+                GameState.DataGameCenter.totalCoin += item.gold;
+                GameState.DataGameCenter.UpdateDataGameCenter();
                 break;
             case ITEMTYPE.RAY3:
                 AddShots(player, player.ray3Bullet, item.ray3);

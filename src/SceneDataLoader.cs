@@ -184,7 +184,7 @@ public class SceneDataLoader : MonoBehaviour
         else
         {
             // Final call: remove the template, mark the map as built, release scene activation if
-            // LoadLevel has already started, and stop the repeating calls.
+            // LoadLevel has already started, and stop the repeating calls; the progress stays at 100%.
             Destroy(TileToolObject);
             isLoadedMap = true;
             if (async != null)
@@ -192,6 +192,7 @@ public class SceneDataLoader : MonoBehaviour
                 async.allowSceneActivation = true;
             }
             CancelInvoke("InitObject");
+            return;
         }
         numObject++;
         // maxObject is a float so this is not integer division. Example: 50 of 200 gives 0.25,

@@ -115,6 +115,7 @@ public class CombatTests : GameTest
         Frames(0.1f);
         Assert.Null(GameObject.FindWithTag("Item"));
         Assert.Equal((2, 30, "5", 3f), (player.blockDameShield, play.currCoin, play.lbl_3RayBullet.text, player.tank.speed));
+        Assert.Equal((30, 30), (GameState.DataGameCenter.totalCoin, PlayerPrefs.GetInt("totalCoin")));
         Tanks.CloseTutorial();
         Frames(2.1f);
         Assert.Equal(1.5f, player.tank.speed);

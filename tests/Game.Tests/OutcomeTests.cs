@@ -83,7 +83,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "30", "120" }, new[] { info[1].text, info[5].text });
             Assert.Equal("2," + info[3].text + ",2,120", PlayerPrefs.GetString("1-3"));
             Assert.Equal(new[] { 1, 4 }, new[] { PlayerPrefs.GetInt("currPlayerArea"), PlayerPrefs.GetInt("currPlayerLevel") });
-            Assert.Contains("score 0 LEADERBOARD_ID_TOTAL_COIN", GameCenter.Instance.Reports);
+            Assert.Contains("score 30 LEADERBOARD_ID_TOTAL_COIN", GameCenter.Instance.Reports);
             Assert.Contains("score 0 LEADERBOARD_ID_TOTAL_KILL", GameCenter.Instance.Reports);
             Assert.Contains(GameCenter.Instance.Reports, r => r.StartsWith("achievement ACHIEVEMENT_AREA_1_ID 44.4"));
             Assert.Equal(interstitials + 1, AdMobHandler.Instance.interstitial.shownCount);

@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal(-1, tilesAtActivation);
             for (int i = 0; i < 10 && tilesAtActivation < 0; i++) EngineHost.Step(0.00001f);
             Assert.Equal(4, tilesAtActivation);
-            Assert.Equal(1f, loader.spr_Loading.fillAmount);
+            Assert.Equal((1f, "100%"), (loader.spr_Loading.fillAmount, loader.lbl_LoadingPercent.text));
             Transform tiles = loader.transform.Find("tempObject");
             Transform second = tiles.GetChild(1);
             Assert.Equal(new Vector3(3, 0, 4), second.position);
