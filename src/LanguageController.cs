@@ -41,11 +41,22 @@ public class LanguageController : MonoBehaviour
 
     static void LoadTexts()
     {
-        string json = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "language.json"));
-        ListText[] texts = System.Text.Json.JsonSerializer.Deserialize<ListText[]>(json,
-            new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+        JSONObject texts = new JSONObject(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "language.json")));
         ListTexts = new Dictionary<string, ListText>();
-        foreach (ListText text in texts)
-            ListTexts[text.name] = text;
+        for (int i = 0; i < texts.Count; i++)
+        {
+            JSONObject text = texts[i];
+            string name = text.GetField("name").str;
+            ListTexts[name] = new ListText
+            {
+                name = name,
+                txtEng = text.GetField("txtEng").str,
+                txtChi = text.GetField("txtChi").str,
+                txtJpn = text.GetField("txtJpn").str,
+                txtKor = text.GetField("txtKor").str,
+                txtVie = text.GetField("txtVie").str,
+                txtBra = text.GetField("txtBra").str
+            };
+        }
     }
 }

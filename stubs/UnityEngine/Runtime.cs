@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public static string persistentDataPath => persistent;
         public static string streamingAssetsPath => streaming;
-        public static string dataPath => AppContext.BaseDirectory;
+        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
