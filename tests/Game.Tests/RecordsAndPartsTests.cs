@@ -25,6 +25,24 @@ namespace Game.Tests
             Assert.StartsWith("achievement ACHIEVEMENT_ID_4_PLACEHOLDER 4.629", reports[4]);
         }
 
+        // Job 31: as the level scene loads, the play screen's widgets get their atlas images; a missing item the blank placeholder.
+        [Fact]
+        public void PlayScreenWidgetsGetTheirAtlasImages()
+        {
+            AtlasMgr atlas = Scenes.Atlas("black_transparent", "0_2", "glow");
+            atlas.MyAtlas.Add(new AtlasInfo { Name = "Atlas/BG", Items = new List<AtlasItem> {
+                new AtlasItem(0, 1, "Atlas/BG", "control_table") { STexture = new Texture2D(2, 2) { name = "control_table" } } } });
+            SUIPlay ui = null;
+            EngineHost.AddScene("Level_0_1", () => ui = Scenes.Wire(Scenes.Add<SUIPlay>("SUIPlay")));
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Level_0_1");
+            EngineHost.Step();
+
+            UITexture[] widgets = { ui.Root_BG_Black, ui.Root_Score_4, ui.Root_Button_Glow3, ui.Root_Pause_BG, ui.Root_BlackTran, ui.Root_Score_Title };
+            Assert.Equal(new[] { "black_transparent", "0_2", "glow", "control_table", "black_transparent", "" }, widgets.Select(w => w.mainTexture.name));
+            Assert.Equal((2, 2), (ui.Root_Score_Title.mainTexture.width, ui.Root_Score_Title.mainTexture.height));
+            NoErrors();
+        }
+
         // Job 28: area progress saved; earlier areas reported done.
         [Fact]
         public void AreaProgressIsSavedAndReported()
