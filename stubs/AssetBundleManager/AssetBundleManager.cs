@@ -44,8 +44,6 @@ namespace AssetBundles
 	{
 		/// <summary>Where bundles would be downloaded from, as last set.</summary>
 		public static string BaseDownloadingURL { get; private set; }
-		/// <summary>Where encrypted bundles would be read from, as last set.</summary>
-		public static string EncryptAssetBundlePath { get; private set; }
 		/// <summary>What the host hands in, by "bundle/asset" (e.g. "matrix/0_2/Level_0_2"); empty unless a host fills it.</summary>
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 		/// <summary>Every operation asked for, in order.</summary>
@@ -53,7 +51,8 @@ namespace AssetBundles
 
 		public static void SetSourceAssetBundleURL(string absolutePath) { BaseDownloadingURL = absolutePath; }
 
-		public static void SetSourceEncryptAssetBundle(string absolutePath) { EncryptAssetBundlePath = absolutePath; }
+		/// <summary>No bundle is read from a path here, so the path is not kept.</summary>
+		public static void SetSourceEncryptAssetBundle(string absolutePath) { }
 
 		public static AssetBundleLoadManifestOperation Initialize()
 		{

@@ -64,7 +64,6 @@ namespace UnityEngine
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color[] colors { get; set; } = new Color[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; tangents = new Vector4[0]; colors = new Color[0]; }
     }
 
     public class Renderer : Component
@@ -129,7 +128,7 @@ namespace UnityEngine
 
     public struct ParticleCollisionEvent
     {
-        public Vector3 intersection, normal, velocity;
+        public Vector3 intersection;
     }
 
     /// <summary>Plays for <see cref="duration"/> seconds of scaled time (forever when looping); simulates no particles.</summary>
@@ -149,8 +148,6 @@ namespace UnityEngine
         }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (var p in Children()) p.Stop(false); }
-        public void Clear(bool withChildren = true) { }
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
             if (isPlaying) return true;
@@ -175,7 +172,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public void AddForce(Vector3 force) => velocity += force;
         public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
     }
 

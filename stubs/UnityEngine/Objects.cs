@@ -35,9 +35,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) => EngineHost.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineHost.Clone(original, position, rotation, null);
-        public static Object Instantiate(Object original, Transform parent) => EngineHost.Clone(original, null, null, parent);
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineHost.Clone(original, position, rotation, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, null, null, parent);
@@ -165,7 +162,6 @@ namespace UnityEngine
         }
         public void StopAllCoroutines() { foreach (var c in routines.ToArray()) EngineHost.Stop(c); }
 
-        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
@@ -219,7 +215,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (ReferenceEquals(t, p)) return true; return false; }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;

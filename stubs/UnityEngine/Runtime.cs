@@ -103,18 +103,14 @@ namespace UnityEngine
             if (error) EngineHost.Errors.Add(text);
         }
         public static void Log(object message) => Write("", message, false);
-        public static void Log(object message, Object context) => Write("", message, false);
         public static void LogWarning(object message) => Write("Warning: ", message, false);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message, false);
         public static void LogError(object message) => Write("Error: ", message, true);
-        public static void LogError(object message, Object context) => Write("Error: ", message, true);
     }
 
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, opts);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, opts);
     }
 
     /// <summary>Reads a local file (file:// URL or plain path) at once.</summary>
@@ -124,9 +120,6 @@ namespace UnityEngine
         public byte[] bytes { get; }
         public string error { get; }
         public bool isDone => true;
-        public float progress => 1f;
-        public string text => Encoding.UTF8.GetString(bytes);
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 
         public WWW(string url)
         {
@@ -165,7 +158,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
 
