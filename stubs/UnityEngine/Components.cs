@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public Texture() { }
-        public Texture(int width, int height, TextureWrapMode wrapMode) { this.width = width; this.height = height; this.wrapMode = wrapMode; }
         public int width { get; set; }
         public int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
@@ -50,7 +49,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
@@ -69,7 +67,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] mats = new Material[1];
-        public bool enabled { get; set; } = true;
         public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
     }
@@ -189,26 +186,18 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 normal) { this.normal = normal; }
         public Vector3 normal { get; }
     }
 
     public class Collision
     {
-        public Collision(GameObject other, ContactPoint[] contacts = null)
-        {
-            gameObject = other; this.contacts = contacts ?? new ContactPoint[0];
-        }
         public GameObject gameObject { get; }
-        public Collider collider => gameObject?.GetComponent<Collider>();
-        public Transform transform => gameObject?.transform;
         public ContactPoint[] contacts { get; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     /// <summary>
@@ -290,23 +279,11 @@ namespace UnityEngine
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
-    }
-
-    /// <summary>Plays nothing; isPlaying lasts the clip's length in scaled time unless the wrap mode repeats.</summary>
+    /// <summary>Plays nothing.</summary>
     public class Animation : Behaviour
     {
-        bool playing;
-        float startedAt;
-        public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying => playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || clip == null || Time.time - startedAt < clip.length);
-        public bool Play() { playing = true; startedAt = Time.time; return true; }
-        public bool Play(string animation) => Play();
-        public void Stop() => playing = false;
-        public void Stop(string name) => playing = false;
+        public bool Play() => true;
+        public void Stop() { }
     }
 }

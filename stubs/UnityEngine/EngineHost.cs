@@ -133,8 +133,7 @@ namespace UnityEngine
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) throw new ArgumentException("AddComponent: " + type + " is not a concrete Component type");
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
+                if (!rc.m_Type0.IsAbstract && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var c = (Component)New(type);
             c.go = go;
             go.comps.Add(c);

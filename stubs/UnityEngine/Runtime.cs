@@ -90,7 +90,6 @@ namespace UnityEngine
     {
         public static Object Load(string path) => EngineHost.resources.TryGetValue(path, out var o) && o != null ? o : null;
         public static Object Load(string path, Type systemTypeInstance) { var o = Load(path); return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null; }
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public static class Debug
