@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public Texture() { }
         public int width { get; set; }
         public int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
@@ -50,8 +49,6 @@ namespace UnityEngine
     {
         public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
     }
 
     public class Mesh : Object
