@@ -198,9 +198,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// No physics simulation. A line cast tests the segment against the enabled colliders of active objects on the mask's
-    /// layers, each an axis-aligned box (a BoxCollider's center and size, else a unit box, scaled by its transform;
-    /// rotation ignored), and reports the nearest; as in the engine, a collider the segment starts inside is not hit.
+    /// No physics simulation. A line cast tests the segment against the enabled box colliders of active objects on the
+    /// mask's layers, each an axis-aligned box (its center and size scaled by its transform; rotation ignored), and
+    /// reports the nearest; as in the engine, a collider the segment starts inside is not hit.
     /// </summary>
     public static class Physics
     {
@@ -214,11 +214,10 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (var c in go.comps)
                 {
-                    if (!(c is Collider col) || !col.enabled || col.destroyed) continue;
-                    var box = col as BoxCollider;
+                    if (!(c is BoxCollider box) || !box.enabled || box.destroyed) continue;
                     Vector3 scale = go.transform.lossyScale;
-                    Vector3 mid = go.transform.position + Vector3.Scale(scale, box != null ? box.center : Vector3.zero);
-                    Vector3 half = Vector3.Scale(scale, box != null ? box.size : Vector3.one) * 0.5f;
+                    Vector3 mid = go.transform.position + Vector3.Scale(scale, box.center);
+                    Vector3 half = Vector3.Scale(scale, box.size) * 0.5f;
                     float enter = 0f, exit = 1f;
                     for (int i = 0; i < 3 && enter <= exit; i++)
                     {
@@ -228,7 +227,7 @@ namespace UnityEngine
                         enter = Math.Max(enter, Math.Min(a, b));
                         exit = Math.Min(exit, Math.Max(a, b));
                     }
-                    if (enter > 0f && enter <= exit && enter < nearest) { nearest = enter; hitInfo.collider = col; }
+                    if (enter > 0f && enter <= exit && enter < nearest) { nearest = enter; hitInfo.collider = box; }
                 }
             }
             return hitInfo.collider != null;
