@@ -188,6 +188,7 @@ namespace UnityEngine
 
     public class Collision
     {
+        public Collision(GameObject gameObject) { this.gameObject = gameObject; }
         public GameObject gameObject { get; }
         public ContactPoint[] contacts { get; }
     }

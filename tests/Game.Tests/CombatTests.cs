@@ -74,6 +74,49 @@ public class CombatTests : GameTest
         NoErrors();
     }
 
+    // Job 22
+    [Fact]
+    public void ArtilleryShellsCollidingPassTheirOwnSideAndExplodeOnAnythingElse()
+    {
+        GameState.isArtilleryPack = true;
+        GamePlay play = Tanks.Play();
+        Frames(3f);
+        PlayerController player = play.playerController;
+        GameObject blast = EngineHost.Prefab("Blast");
+        blast.AddComponent<ExplosiveController>().timeLife = 1;
+        player.PbfArtilleryBullet.GetComponent<ArtilleryBulletController>().Explosives = blast;
+        GameObject PShot()
+        {
+            GameObject shot = SimplePool.Spawn(player.PbfNormalBullet, Vector3.zero, Quaternion.identity);
+            shot.tag = "ShotP";
+            shot.GetComponent<BulletController>().bullet = new Bullet(BULLETTYPE.NORMAL);
+            return shot;
+        }
+        Click(play.btn_ArtilleryBullet);
+        play.Touch2Screen(new Vector3(0, 0, 20));
+        EngineHost.Step();
+        GameObject shell = GameObject.FindWithTag("ShotP");
+        EngineHost.SendMessage(shell, "OnCollisionEnter", new Collision(PShot()));
+        EngineHost.SendMessage(shell, "OnCollisionEnter", new Collision(player.gameObject));
+        Frames(0.1f);
+        Assert.True(shell.activeSelf);
+        Assert.Null(GameObject.FindWithTag("ExplosiveP"));
+
+        GameObject enemyShell = SimplePool.Spawn(player.PbfArtilleryBullet, Vector3.zero, Quaternion.identity), hit = PShot();
+        enemyShell.tag = "ShotE";
+        enemyShell.GetComponent<BulletController>().bullet = new Bullet(BULLETTYPE.ARTILLERY);
+        EngineHost.SendMessage(enemyShell, "OnCollisionEnter", new Collision(hit));
+        Frames(0.1f);
+        Assert.False(enemyShell.activeSelf || hit.activeSelf);
+        Assert.NotNull(GameObject.FindWithTag("ExplosiveE"));
+
+        EngineHost.SendMessage(shell, "OnCollisionEnter", new Collision(Scenes.Go("Wall")));
+        Frames(0.1f);
+        Assert.False(shell.activeSelf);
+        Assert.NotNull(GameObject.FindWithTag("ExplosiveP"));
+        NoErrors();
+    }
+
     // Job 23
     [Fact]
     public void FireParticlesHurtThePlayerThreeHpEachAndHeatIt()
