@@ -243,7 +243,7 @@ public class BossZone1Controller : TankEnemyController, IHandleMessage<UnitNavig
 	}
 	/// <summary>
 	/// While slowed only rockets fire, with no wait between turns, because ShootTurnChange keeps
-	/// the shot count at 0.
+	/// the shot count at 0 and a pending turn change is dropped. The spreads come back when it ends.
 	/// </summary>
 	public void Change2SlowAction(float time){
 		ftimeWait2Change = 0;
@@ -255,6 +255,7 @@ public class BossZone1Controller : TankEnemyController, IHandleMessage<UnitNavig
 		yield return new WaitForSeconds (time);
 		ftimeWait2Change = currBullet.rps;
 		_inormalShootMaxCount = 3;
+		_inormalTurn = 0;
 		_bslow = false;
 	}
 
@@ -268,7 +269,7 @@ public class BossZone1Controller : TankEnemyController, IHandleMessage<UnitNavig
 
 	void SpecialRotate2Move(){
 		_TspecialGun1.rotation = Quaternion.Lerp (_TspecialGun1.rotation, transform.rotation, 0.1f);
-		_TspecialGun1.rotation = Quaternion.Lerp (_TspecialGun1.rotation, transform.rotation, 0.1f);
+		_TspecialGun2.rotation = Quaternion.Lerp (_TspecialGun2.rotation, transform.rotation, 0.1f);
 	}
 
 	private void SpecialShoot(){
@@ -313,7 +314,7 @@ public class BossZone1Controller : TankEnemyController, IHandleMessage<UnitNavig
 
 	IEnumerator Waiting2Change(int turn){
 		yield return new WaitForSeconds (ftimeWait2Change);
-		_inormalTurn = turn;
+		if (!_bslow) _inormalTurn = turn;
 	}
 
 	public bool ReLoadS(){

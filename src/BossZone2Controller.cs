@@ -300,7 +300,7 @@ public class BossZone2Controller : TankEnemyController, IHandleMessage<UnitNavig
 			Transform Point = TsupportSpwanPoints.GetChild (zone).GetChild (i);
 			if( !Apex.UnityExtensions.Approximately(Point.position, _GOplayer.transform.position, 1)){
 				GameObject temp = Instantiate (PfbSuport, Point.position, Point.rotation) as GameObject;
-				GamePlay.Instance.EnemyList.Add(gameObject.GetComponent <EnemyController > ());
+				GamePlay.Instance.EnemyList.Add(temp.GetComponent <EnemyController > ());
 				temp.transform.parent = Clone;
 				_TCsupports.Add (temp.GetComponent<TankController> () );
 				_enemyDieMaxCount++;
@@ -315,10 +315,10 @@ public class BossZone2Controller : TankEnemyController, IHandleMessage<UnitNavig
 					Destroy (item.PbfHealthBar);
 				}
 				Destroy (item.gameObject);
-				// Escorts removed here count as killed, so damage is accepted again after a
-				// charge.
-				_enemyDieCount++;
 			}
+			// Escorts removed here count as killed, and so do those that died uncounted, so
+			// damage is accepted again after a charge.
+			_enemyDieCount++;
 		}
 		_TCsupports.Clear ();
 	}
@@ -335,12 +335,11 @@ public class BossZone2Controller : TankEnemyController, IHandleMessage<UnitNavig
 	}
 
 	private void CleanDieSP(){
-		// Because of RemoveAt, the entry that shifts into slot i is skipped this pass and gets
-		// counted on a later call.
+		// i steps back after RemoveAt, so the entry that shifts into slot i is checked too.
 		for (int i=0; i < _TCsupports.Count; i++) {
 			if (_TCsupports [i] == null) {
 				_enemyDieCount++;
-				_TCsupports.RemoveAt (i);
+				_TCsupports.RemoveAt (i--);
 			}
 		}
 	}

@@ -331,7 +331,8 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
 
     /// <summary>
     /// Outside Angry and Berserk the turn never changes, so only the triple shot fires. After
-    /// _inormalShootMaxCount shots the next turn is rockets; otherwise it goes back to turn 0.
+    /// _inormalShootMaxCount shots (rockets count too) a triple shot hands the turn to rockets;
+    /// rockets always hand it back to turn 0.
     /// </summary>
     void ShootTurnChange()
     {
@@ -341,7 +342,7 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
         }
         Debug.Log("turn change");
         _inormalShootCount++;
-        if(_inormalShootCount >= _inormalShootMaxCount)
+        if(_inormalTurn == 0 && _inormalShootCount >= _inormalShootMaxCount)
         {
             StartCoroutine(Waiting2Change(1));
             _inormalShootCount = 0;

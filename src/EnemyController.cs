@@ -89,10 +89,8 @@ public abstract class EnemyController : TankController
                 t_isFace = IsFace(_Tplayer);
             }
         }
-        if(t_isDetect && t_isFace)
-        {
-            _Ttarget = _Tplayer;
-        }
+        // The player is the target unless the protected tank is detected below.
+        _Ttarget = _Tplayer;
         if (_Tprotect != null)
         {
             float tDistance = Vector3.Distance(transform.position, _Tprotect.position);

@@ -43,9 +43,8 @@ public class GroupAI_Controller : PatrolController, IHandleMessage<UnitNavigatio
     new void Start()
     {
         base.Start();
-        // Both support fields look up the same child, Suport1.
         GOsuport1 = transform.FindChild("Tank").FindChild("Suport1").gameObject;
-        GOsuport2 = transform.FindChild("Tank").FindChild("Suport1").gameObject;
+        GOsuport2 = transform.FindChild("Tank").FindChild("Suport2").gameObject;
         GOleader = transform.FindChild("Tank").FindChild("Leader").gameObject;
         _LDleader = GOleader.GetComponent<LeaderController>();
     }

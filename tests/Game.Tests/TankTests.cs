@@ -212,12 +212,20 @@ public class TankTests : GameTest
         {
             Scenes.Go("TankProtect").transform.position = new Vector3(0, 0, 10);
             guard = Tanks.Tank("Hunter", 0, 4);
+            GameObject wall = Scenes.Go("Wall");
+            wall.layer = 9;
+            wall.transform.position = new Vector3(0, 0, 2);
+            wall.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
             far = Tanks.Tank("Tanker", 30, 0);
             spawn = Tanks.Tank("Normal", 0, -30);
             spawn.EtankType = TANK_TYPE.SPAWN;
         });
         Assert.True(guard._isDetect && !far._isDetect);
         Assert.Equal("TankProtect", guard._Ttarget.name);
+        // The protected tank leaves the range; the player is in range behind the wall: the player is the target.
+        GameObject.Find("TankProtect").transform.position = new Vector3(0, 0, 40);
+        Frames(0.1f);
+        Assert.True(guard._isDetect && !guard._isFace && guard._Ttarget.name == "Player");
         Assert.False(far.HPPheath.gameObject.activeSelf);
         far.ChangeHP(-5);
         Assert.True(far.rangeDetect == 10 && far.HPPheath.gameObject.activeSelf);
@@ -237,6 +245,7 @@ public class TankTests : GameTest
     public void BossZone1TurnsAngryAtHalfHealthAndDropsSlowTrapsInsideTheMap()
     {
         BossZone1Controller boss = null;
+        Collider levelTrap = null;
         Tanks.Play(() =>
         {
             boss = Tanks.Boss<BossZone1Controller>();
@@ -253,9 +262,18 @@ public class TankTests : GameTest
             slow.speed = 0.5f;
             slow.time2EndEffect = 2;
             boss.PfbWarning = EngineHost.Prefab("Warning");
+            levelTrap = Scenes.Go("LevelSlowTrap").AddComponent<BoxCollider>();
+            Trap levelSlow = levelTrap.gameObject.AddComponent<Trap>();
+            levelSlow.speed = 0.5f;
+            levelSlow.time2EndEffect = 1;
         }, 0, 8, QUEST.BOSS);
         Tanks.Fight(boss);
         Assert.True(Tanks.Count("ShotE") > 0 && Tanks.Count("ShotE") % 3 == 0);
+        PlayerController player = GamePlay.Instance.playerController;
+        // Slowed before half health: the spreads come back when the slow ends.
+        EngineHost.SendMessage(player.gameObject, "OnTriggerEnter", levelTrap);
+        Frames(1.1f);
+        Assert.True(Tanks.EnemyShotsFired(1f).Item2 > 0);
         boss.ChangeHP(-499);
         Frames(0.1f);
         Assert.Empty(Tanks.Cloned("SlowTrap(Clone)"));
@@ -267,9 +285,10 @@ public class TankTests : GameTest
         Frames(2f);
         Assert.All(traps, t => Assert.True(t.gameObject.activeSelf));
 
-        // The player runs into a shown slow trap: slowed, and the boss fires only rockets, both for 2 s.
-        PlayerController player = GamePlay.Instance.playerController;
+        // The player runs into a shown slow trap just after a rocket volley (a change back to spreads is pending):
+        // slowed, and the boss fires only rockets, both for 2 s.
         float speed = player.tank.speed;
+        for (int frame = 0; frame < 300 && Tanks.EnemyShotsFired(0.02f).Item1 == 0; frame++) { }
         EngineHost.SendMessage(player.gameObject, "OnTriggerEnter", traps[0].GetComponent<Collider>());
         (int rockets, int spreads) = Tanks.EnemyShotsFired(1.9f);
         Assert.Equal((speed * 0.5f, (int)TankEnemyController.Action.SLOW), (player.tank.speed, boss.action));
@@ -285,9 +304,12 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 20
-    [Fact]
-    public void BossZone2TakesNoDamageWhileEscortsLiveAndChargesOnItsTimer()
+    // Job 20: escorts killed before the boss's next hit count, whether that hit comes at once (both dead) or
+    // after the charge removed the other one.
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BossZone2TakesNoDamageWhileEscortsLiveAndChargesOnItsTimer(int killed)
     {
         BossZone2Controller boss = null;
         Tanks.Play(() =>
@@ -297,20 +319,30 @@ public class TankTests : GameTest
             boss.SpecialCurrBulletType = BULLETTYPE.ARTILLERY;
             boss.TangryMoveTargets = Tanks.Points(null, 4, new Vector3(-10, 0, 10));
             boss.TsupportSpwanPoints = Tanks.Points(null, 0);
-            Tanks.Points(boss.TsupportSpwanPoints, 1, new Vector3(6, 0, 8));
-            boss.PfbSuport = Tanks.Enemy<TankEnemyController>("Normal", Vector3.zero, EngineHost.Prefab("Escort")).gameObject;
+            Tanks.Points(boss.TsupportSpwanPoints, 2, new Vector3(6, 0, 8));
+            var escort = Tanks.Enemy<TankEnemyController>("Normal", Vector3.zero, EngineHost.Prefab("Escort"));
+            escort.EtankType = TANK_TYPE.SPAWN;
+            boss.PfbSuport = escort.gameObject;
             boss.time2Angry = 3;
         }, 1, 8, QUEST.BOSS);
-        Assert.NotNull(GameObject.Find("Escort(Clone)"));
+        List<TankEnemyController> escorts = Tanks.Cloned("Escort(Clone)").ConvertAll(t => t.GetComponent<TankEnemyController>());
+        Assert.Equal(new EnemyController[] { escorts[0], escorts[1], boss }, GamePlay.Instance.EnemyList);
         boss.ChangeHP(-100);
         Assert.Equal(1400, boss.tank.currHP);
+        escorts.GetRange(0, killed).ForEach(e => e.ChangeHP(-1000));
+        Frames(0.1f);
+        if (killed == 2)
+        {
+            boss.ChangeHP(-100);
+            Assert.Equal(1300, boss.tank.currHP);
+        }
         Tanks.Fight(boss);
         Frames(2.5f);
         Assert.Null(GameObject.Find("Escort(Clone)"));
         Assert.Equal((int)TankEnemyController.Action.ANGRY, boss.action);
         Assert.Equal(10f, boss.transform.position.z, 3);
         boss.ChangeHP(-100);
-        Assert.Equal(1300, boss.tank.currHP);
+        Assert.Equal(killed == 2 ? 1200 : 1300, boss.tank.currHP);
         NoErrors();
     }
 
@@ -372,6 +404,10 @@ public class TankTests : GameTest
         Assert.Equal((2400, Color.yellow), (boss.tank.currHP, boss.HPPheath.UIProgressBar.color));
         boss.ChangeHP(-1);
         Assert.Equal(2160, boss.tank.currHP);
+        // Berserk with the player frozen: rocket volleys (two rockets) and triple shots take turns.
+        (int rockets, int others) = Tanks.EnemyShotsFired(4f);
+        Assert.True(rockets > 0);
+        Assert.InRange(others / 3 - rockets / 2, -1, 1);
         player.ChangeTemp(60);
         Frames(4f);
         Assert.True(GameObject.Find("Ultimate(Clone)") != null && player.tank.currHP == 0);
@@ -385,6 +421,7 @@ public class TankTests : GameTest
         GameObject group = Scenes.Go("Group");
         Transform tank = Scenes.Go("Tank", group.transform).transform;
         Scenes.Go("Suport1", tank);
+        Scenes.Go("Suport2", tank);
         LeaderController leader = Scenes.Add<LeaderController>("Leader", tank);
         leader.route = Route(new Vector3(10, 0, 15), new Vector3(14, 0, 15));
         group.AddComponent<GroupAI_Controller>().route = Route(new Vector3(10, 0, 0), new Vector3(10, 0, 10));
