@@ -79,7 +79,7 @@ public class AtlasMgr : MonoBehaviour {
                 SAtlas.Items = new List<AtlasItem>();
                 MyAtlas.Add(SAtlas);
             }
-            name = ListByteDecompress[i].filename.Replace(".png", string.Empty);
+            string name = ListByteDecompress[i].filename.Replace(".png", string.Empty);
             //Load item
             var tmpAtl = new AtlasItem(i, SAtlas.Items.Count, SAtlas.Name, name);
             SAtlas.Items.Add(tmpAtl);

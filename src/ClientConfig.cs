@@ -97,6 +97,9 @@ public class Config
             // zero-based failing line.
             Debug.Log("Error in " + ConfigFile + " in line " + currentLine);
         }
+        // A key that no line sets (or a missing file) gives the default.
+        if (getValue == null)
+            return returnValue;
         if (hex == true)
             return (T)Convert.ChangeType(Convert.ToInt32(getValue, 16), typeof(T));
 

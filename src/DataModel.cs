@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class DataModel
 {
@@ -45,7 +46,7 @@ public class ModelTank
 		this.type = json.GetField("type").str;
 		this.name = json.GetField("name").str;
 		this.hp = int.Parse(json.GetField("hp").str);
-		this.speed = float.Parse(json.GetField("speed").str);
+		this.speed = float.Parse(json.GetField("speed").str, CultureInfo.InvariantCulture);
 		
 		// gang cac dan cho tank
 		this.Listbullet = new Dictionary<BULLETTYPE, ModelBullet>();
@@ -73,7 +74,7 @@ public class ModelTrap
 		this.name = json.GetField("name").str;
 		this.minDMG = int.Parse(json.GetField("minDMG").str);
 		this.maxDMG = int.Parse(json.GetField("maxDMG").str);
-		this.rps = float.Parse(json.GetField("rps").str);
+		this.rps = float.Parse(json.GetField("rps").str, CultureInfo.InvariantCulture);
 	}
 }
 
@@ -130,7 +131,7 @@ public class ModelBullet
 		}
 		this.minDMG = int.Parse(json.GetField("minDMG").str);
 		this.maxDMG = int.Parse(json.GetField("maxDMG").str);
-		this.rps = float.Parse(json.GetField("rps").str);
+		this.rps = float.Parse(json.GetField("rps").str, CultureInfo.InvariantCulture);
 	}
 }
 

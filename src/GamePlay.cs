@@ -297,6 +297,8 @@ public class GamePlay : MonoBehaviour {
     // while the game is paused or frozen.
     StartCoroutine (AutoIncreaseTime ());
     StartCoroutine (TwinklingTime ());
+    // Survive quests count down from the full amount, so the counter starts at maxQ.
+    if (quest == QUEST.TIME) currQ = maxQ;
     UpdateQuestion ();
 
     lbl_BulletUpdate ();
@@ -554,8 +556,6 @@ public class GamePlay : MonoBehaviour {
       case QUEST.TIME:          
         QuestIcon.mainTexture =  AtlasMgr.Instance.Load("UI", "clock_icon");
         lbl_Mission.text = LanguageController.getText("_Q_SURVIVE_");
-        // Survive quests count down from the full amount, so the counter starts at maxQ.
-        currQ = maxQ;
       break;
       case QUEST.DEFEND:          
         QuestIcon.mainTexture =  AtlasMgr.Instance.Load("UI", "mission_icon");
@@ -676,7 +676,7 @@ public class GamePlay : MonoBehaviour {
 
 
 
-    if (playerController.currBullet.type != BULLETTYPE.NORMAL || playerController.currBullet.type != BULLETTYPE.REBOUND) {
+    if (playerController.currBullet.type != BULLETTYPE.NORMAL && playerController.currBullet.type != BULLETTYPE.REBOUND) {
         if (playerController.currBullet.maxShoot <= 0) {
         btn_NormalBullet_Click ();
       }      
@@ -876,13 +876,14 @@ public class GamePlay : MonoBehaviour {
       }      
     }
 
-    if (_GO_ReSpawn.activeSelf) {
-      _lbl_Coin.text = GameState.DataPlayer.coin +" / " + _coindNed2Save;
-    }
-
     GameState.DataPlayer.coin +=currCoin;
     GameState.DataPlayer.UpdateCoin();
-    _lbl_Coin.text = GameState.DataPlayer.coin.ToString();
+    // With the respawn offer, the coins are shown against its cost.
+    if (_GO_ReSpawn.activeSelf) {
+      _lbl_Coin.text = GameState.DataPlayer.coin +" / " + _coindNed2Save;
+    } else {
+      _lbl_Coin.text = GameState.DataPlayer.coin.ToString();
+    }
     LoadWindows(false);
     
   }
@@ -1230,15 +1231,15 @@ public class GamePlay : MonoBehaviour {
   }
 
   public void btn_NextW_Click(){
-    oldLevelName = "Level_" + GameState.currArea + "_" + GameState.currLevel;
-    SceneManager.UnloadScene (oldLevelName);
-
-    // Only the first click advances the level, so a double tap cannot skip two levels.
+    // Only the first click unloads and advances the level, so a double tap cannot skip two levels
+    // or unload the one being loaded.
     if (!isClickNextW) {
       isClickNextW = true;
     }else{
       return;
     }
+    oldLevelName = "Level_" + GameState.currArea + "_" + GameState.currLevel;
+    SceneManager.UnloadScene (oldLevelName);
 
     // Levels run 0 to 8 within an area and areas run 0 to 3; after area 3 level 8 the player
     // returns home.
@@ -1263,11 +1264,11 @@ public class GamePlay : MonoBehaviour {
   }
 
   public void btn_SaveMe_Click () {
-    // _isPause is cleared so the level can end again after the respawn.
-    _isPause =false;
     // Respawning costs _coindNed2Save coins (50); with fewer coins the click does nothing and the
     // lose screen stays up.
     if (GameState.DataPlayer.coin >= _coindNed2Save) {
+      // _isPause is cleared so the level can end again after the respawn.
+      _isPause =false;
       GameState.DataPlayer.coin -= _coindNed2Save;
       GameState.DataPlayer.UpdateCoin ();
       // GameLose has already credited currCoin, so it is zeroed here to keep the next win or loss

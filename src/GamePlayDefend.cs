@@ -82,7 +82,7 @@ public class GamePlayDefend : GamePlay
 		{
 			GameObject tank = TankDefenseList[i];
 			if(tank == null)
-				TankDefenseList.Remove(tank);
+				TankDefenseList.RemoveAt(i--);
 		}
 		// Restarts itself, so the null sweep runs about once a second for as long as this
 		// component lives.

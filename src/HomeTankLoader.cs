@@ -24,7 +24,6 @@ public class HomeTankLoader : MonoBehaviour {
 
 	protected IEnumerator Initialize () {
 		AssetBundleManager.SetSourceAssetBundleURL("file://"+Application.persistentDataPath + "/");
-		AssetBundleManager.SetSourceAssetBundleURL(Application.dataPath + "/");
 
 		AssetBundleLoadManifestOperation request = AssetBundleManager.Initialize();
 		if (request != null)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Running totals kept for achievements. They are read from PlayerPrefs when constructed and
 /// written back only when UpdateDataGameCenter runs.
 /// </summary>
-public class ModelGameCenter : MonoBehaviour
+public class ModelGameCenter
 {
     public int totalStar;
     public int totalKill;

@@ -202,11 +202,10 @@ public class OptionsHandler : MonoBehaviour {
         ChangeSFXVolume();
     }
     /// <summary>
-    /// This checks "2.Home" while SwitchWindow checks "1.Home"; the two paths depend on different
-    /// scene names.
+    /// On the home scene ("1.Home", as SwitchWindow checks) the home coroutines stop first.
     /// </summary>
     public void btn_Options_Click() {        
-        if (GameState.currSceen == "2.Home")        
+        if (GameState.currSceen == "1.Home")        
             HomeHandler.Instance.StopAllCoroutines();    
         
         SwitchWindow(OPTION_WINDOW.OPTIONS);

@@ -100,7 +100,11 @@ public class PlayerController : TankController
                 break;
         }
         if (bullet.type != BULLETTYPE.NORMAL) bullet.maxShoot--;
-        if (bullet.type == BULLETTYPE.REBOUND && bullet.maxShoot <= 0) currBulletType = BULLETTYPE.NORMAL;
+        if (bullet.type == BULLETTYPE.REBOUND && bullet.maxShoot <= 0)
+        {
+            currBulletType = BULLETTYPE.NORMAL;
+            currBullet = normalBullet;
+        }
         GamePlay.Instance.lbl_BulletUpdate();
         bdelay2Shoot = true;
         StartCoroutine(Delay2Shoot(bullet.rps));

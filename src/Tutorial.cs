@@ -42,8 +42,9 @@ public class Tutorial {
         is_Tut_QuestKey = PlayerPrefs.GetInt("is_Tut_QuestKey");
         is_Tut_QuestDefend_Kill = PlayerPrefs.GetInt("is_Tut_QuestDefend_Kill");
         is_Tut_QuestDefend_Protect = PlayerPrefs.GetInt("is_Tut_QuestDefend_Protect");
-        // is_Tut_Level_0_4, is_Tut_Level_1_7 and is_Tut_Level_3_0 are not read here and start at
-        // 0.
         is_Tut_Level_0_0 = PlayerPrefs.GetInt("is_Tut_Level_0_0");
+        is_Tut_Level_0_4 = PlayerPrefs.GetInt("is_Tut_Level_0_4");
+        is_Tut_Level_1_7 = PlayerPrefs.GetInt("is_Tut_Level_1_7");
+        is_Tut_Level_3_0 = PlayerPrefs.GetInt("is_Tut_Level_3_0");
     }
 }

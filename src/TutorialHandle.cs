@@ -176,9 +176,9 @@ public class TutorialHandle : MonoBehaviour
 	void onShowTutorial(TUTORIAL tut)
 	{
 		isShowMessage = false;
-		// Tutorial values with no case below (QUEST_*, NONE) leave DataMessage null, and Update
-		// then reads DataMessage.Length on null.
-		DataMessage = null;
+		// Tutorial values with no case below (QUEST_*, NONE) leave DataMessage empty, so no text is
+		// typed.
+		DataMessage = new char[0];
 		MessageLabel.text = string.Empty;
 		countChar = 0;
 		

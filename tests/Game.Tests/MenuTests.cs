@@ -151,7 +151,7 @@ namespace Game.Tests
             Frames(0.5f);
 
             Assert.True(stale == null);
-            Assert.Equal(Application.dataPath + "/", AssetBundleManager.BaseDownloadingURL);
+            Assert.Equal("file://" + Application.persistentDataPath + "/", AssetBundleManager.BaseDownloadingURL);
             Assert.Equal(new[] { "AssetBundles", "materials/tank_player0", "materials/tank_player1", "materials/tank_player2",
                 "materials/tank_player3", "materials/tank_player4" }, AssetBundleManager.Requests.Select(r => r.assetBundleName));
             Assert.Equal(new[] { "player0", "player1", "player2", "player3", "player4" },

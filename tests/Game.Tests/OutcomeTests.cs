@@ -150,7 +150,7 @@ namespace Game.Tests
             player.ChangeHP(-player.tank.maxHP);
             Frames(1f);
             Assert.Equal((0f, Vector3.zero), (Time.timeScale, play.LoseWindow.transform.position));
-            Assert.Equal(coins.ToString(), GameObject.Find("1.lbl_Coin").GetComponent<UILabel>().text);
+            Assert.Equal(coins + " / 50", GameObject.Find("1.lbl_Coin").GetComponent<UILabel>().text);
 
             Click(play.btn_SaveMe);
             Frames(1f);

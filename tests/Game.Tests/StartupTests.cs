@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -35,11 +36,14 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 2: the JSON files are copied and parsed.
+        // Job 2: the JSON files are copied and parsed, on a device whose decimal separator is a comma too.
         [Fact]
         public void GameDataIsCopiedAndParsed()
         {
-            Scenes.Add<GameState>("GameState");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Scenes.Add<GameState>("GameState"); }
+            finally { CultureInfo.CurrentCulture = culture; }
 
             foreach (string file in new[] { "datalevel.json", "datamodel.json" })
                 Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, file)), File.ReadAllText(Path.Combine(Dir, file)));
@@ -97,6 +101,11 @@ namespace Game.Tests
             Assert.False(config.Read("Sound", true));
             Assert.True(config.Read("Music", false));
             Assert.Equal(255, config.Read("Color", 0, true));
+
+            // A key that no line sets reads as its default.
+            File.WriteAllText(file, "Client.IsDownloaded = 1\n");
+            ClientConfig.LoadConfig();
+            Assert.Equal((1, 0), (ClientConfig.IsDownloaded, ClientConfig.Version));
         }
 
         // Job 4: the loading scene shows the localized status and 0%, then the import stops where the packed data is
