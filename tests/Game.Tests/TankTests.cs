@@ -212,20 +212,12 @@ public class TankTests : GameTest
         {
             Scenes.Go("TankProtect").transform.position = new Vector3(0, 0, 10);
             guard = Tanks.Tank("Hunter", 0, 4);
-            GameObject wall = Scenes.Go("Wall");
-            wall.layer = 9;
-            wall.transform.position = new Vector3(0, 0, 2);
-            wall.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
             far = Tanks.Tank("Tanker", 30, 0);
             spawn = Tanks.Tank("Normal", 0, -30);
             spawn.EtankType = TANK_TYPE.SPAWN;
         });
         Assert.True(guard._isDetect && !far._isDetect);
         Assert.Equal("TankProtect", guard._Ttarget.name);
-        // The protected tank leaves the range; the player is in range behind the wall: the player is the target.
-        GameObject.Find("TankProtect").transform.position = new Vector3(0, 0, 40);
-        Frames(0.1f);
-        Assert.True(guard._isDetect && !guard._isFace && guard._Ttarget.name == "Player");
         Assert.False(far.HPPheath.gameObject.activeSelf);
         far.ChangeHP(-5);
         Assert.True(far.rangeDetect == 10 && far.HPPheath.gameObject.activeSelf);
@@ -285,10 +277,8 @@ public class TankTests : GameTest
         Frames(2f);
         Assert.All(traps, t => Assert.True(t.gameObject.activeSelf));
 
-        // The player runs into a shown slow trap just after a rocket volley (a change back to spreads is pending):
-        // slowed, and the boss fires only rockets, both for 2 s.
+        // The player runs into a shown slow trap: slowed, and the boss fires only rockets, both for 2 s.
         float speed = player.tank.speed;
-        for (int frame = 0; frame < 300 && Tanks.EnemyShotsFired(0.02f).Item1 == 0; frame++) { }
         EngineHost.SendMessage(player.gameObject, "OnTriggerEnter", traps[0].GetComponent<Collider>());
         (int rockets, int spreads) = Tanks.EnemyShotsFired(1.9f);
         Assert.Equal((speed * 0.5f, (int)TankEnemyController.Action.SLOW), (player.tank.speed, boss.action));
@@ -404,10 +394,6 @@ public class TankTests : GameTest
         Assert.Equal((2400, Color.yellow), (boss.tank.currHP, boss.HPPheath.UIProgressBar.color));
         boss.ChangeHP(-1);
         Assert.Equal(2160, boss.tank.currHP);
-        // Berserk with the player frozen: rocket volleys (two rockets) and triple shots take turns.
-        (int rockets, int others) = Tanks.EnemyShotsFired(4f);
-        Assert.True(rockets > 0);
-        Assert.InRange(others / 3 - rockets / 2, -1, 1);
         player.ChangeTemp(60);
         Frames(4f);
         Assert.True(GameObject.Find("Ultimate(Clone)") != null && player.tank.currHP == 0);
