@@ -6,7 +6,6 @@ namespace Game.Tests;
 
 public class CombatTests : GameTest
 {
-    // Job 22
     [Fact]
     public void ShotsHurtOnlyTheOtherSidesTanksPassItemsAndExplodeOnAnythingElse()
     {
@@ -15,7 +14,7 @@ public class CombatTests : GameTest
         Frames(3f);
         PlayerController player = play.playerController;
         Collider item = Scenes.Go("Heart", tag: "Item").AddComponent<BoxCollider>(), wall = Scenes.Go("Wall").AddComponent<BoxCollider>();
-        Collider tank = enemy.GetComponent<Collider>(), us = Tanks.PlayerCollider;
+        Collider enemyCollider = enemy.GetComponent<Collider>(), playerCollider = Tanks.PlayerCollider;
         GameObject prefab = Scenes.Shot<NormalBulletController>("Shot");
         bool Explodes(string side, Collider target)
         {
@@ -26,18 +25,17 @@ public class CombatTests : GameTest
             Frames(0.1f);
             return !shot.activeSelf;
         }
-        Assert.False(Explodes("ShotE", tank));
-        Assert.False(Explodes("ShotP", us));
+        Assert.False(Explodes("ShotE", enemyCollider));
+        Assert.False(Explodes("ShotP", playerCollider));
         Assert.False(Explodes("ShotP", item));
         Assert.True(Explodes("ShotE", wall));
         Assert.Equal((120, 80), (player.tank.currHP, enemy.tank.currHP));
-        Assert.True(Explodes("ShotE", us));
-        Assert.True(Explodes("ShotP", tank));
+        Assert.True(Explodes("ShotE", playerCollider));
+        Assert.True(Explodes("ShotP", enemyCollider));
         Assert.Equal((115, 75), (player.tank.currHP, enemy.tank.currHP));
         NoErrors();
     }
 
-    // Job 22
     [Fact]
     public void ArtilleryBlastIsTaggedBySideHitsEachTankOncePerResetAndShotsArePooled()
     {
@@ -74,7 +72,6 @@ public class CombatTests : GameTest
         NoErrors();
     }
 
-    // Job 22
     [Fact]
     public void ArtilleryShellsCollidingPassTheirOwnSideAndExplodeOnAnythingElse()
     {
@@ -117,7 +114,6 @@ public class CombatTests : GameTest
         NoErrors();
     }
 
-    // Job 23
     [Fact]
     public void FireParticlesHurtThePlayerThreeHpEachAndHeatIt()
     {
@@ -137,7 +133,6 @@ public class CombatTests : GameTest
         NoErrors();
     }
 
-    // Job 24
     [Fact]
     public void ItemsApplyTheirEffectWhenThePlayerTouchesThemAndGo()
     {
@@ -181,7 +176,6 @@ public class CombatTests : GameTest
 
     static void PickUp(GameObject item) => EngineHost.SendMessage(item, "OnTriggerEnter", Tanks.PlayerCollider);
 
-    // Job 25
     [Fact]
     public void HealthAndTemperatureBarsStepTowardTheValueInFifthsAndShowDeath()
     {

@@ -17,7 +17,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job6_OptionsOpenAboutUsAndCloseSlideOnUnscaledTimeAndMoveTheHomeMenu()
+        public void OptionsOpenAboutUsAndCloseSlideOnUnscaledTimeAndMoveTheHomeMenu()
         {
             Scenes.Persistent();
             OptionsHandler options = OptionsHandler.Instance;
@@ -61,7 +61,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job6_OptionsSoundSlidersControlAndLanguageAreSaved()
+        public void OptionsSoundSlidersControlAndLanguageAreSaved()
         {
             Scenes.Persistent();
             PlayerPrefs.SetFloat("volumeBGM", 0.5f);
@@ -113,7 +113,7 @@ namespace Game.Tests
             + "_TUT_ITEM_NITROL_ _TUT_ITEM_SHIELD_ _TUT_LEVEL_0_0_ _TUT_LEVEL_0_4_ _TUT_LEVEL_3_0_").Split(' ');
 
         [Fact]
-        public void Job7_EveryKeyTheCodeUsesHasATextInEachLanguage()
+        public void EveryKeyTheCodeUsesHasATextInEachLanguage()
         {
             Scenes.Add<GameState>("GameState");
             GameState.DataSetting.Language = LANGUAGE.BRAZIL;
@@ -130,7 +130,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job7_ALanguageButtonReloadsTheMissionText()
+        public void ALanguageButtonReloadsTheMissionText()
         {
             Scenes.Persistent();
             EngineHost.Step();
@@ -143,7 +143,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job8_HomeTankLoaderInitializesTheBundlesThenRequestsMaterials0To4()
+        public void HomeTankLoaderInitializesTheBundlesThenRequestsMaterials0To4()
         {
             AssetBundleManager.Requests.Clear();
             GameObject stale = Scenes.Go("AssetBundleManager");

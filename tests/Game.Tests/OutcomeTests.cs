@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 14-17: winning and the next level, losing and respawning, defend mode, quests.</summary>
+    /// <summary>Winning and the next level, losing and respawning, defend mode, quests.</summary>
     public class OutcomeTests : GameTest
     {
         static GamePlay Play(int area = 1, int level = 3, QUEST quest = QUEST.COLLECT, int maxQ = 1)
@@ -186,7 +186,7 @@ namespace Game.Tests
                 EngineHost.AddResource("Prefabs/Tank/Enemy/" + name, EnemyPrefab(name, patrol: true));
             Transform parent = null, end = null;
             PatrolRoute route = null;
-            var play = (GamePlayDefend)Scenes.Level(1, 3, QUEST.DEFEND, gamePlay: typeof(GamePlayDefend), setup: () =>
+            var play = (GamePlayDefend)Scenes.Level(1, 3, QUEST.DEFEND, gamePlayType: typeof(GamePlayDefend), setup: () =>
             {
                 var defend = GameObject.Find("GamePlay").GetComponent<GamePlayDefend>();
                 defend.NormalParent = parent = Scenes.Go("NormalParent").transform;
@@ -221,7 +221,7 @@ namespace Game.Tests
         public void OnlyTheLevelsQuestTypeCounts(QUEST quest)
         {
             GamePlay play = Play(quest: quest, maxQ: 5);
-            var enemy = (GameObject)Object.Instantiate(EnemyPrefab("Normal", patrol: false), new Vector3(40, 0, 0), Quaternion.identity);
+            var enemy = Object.Instantiate(EnemyPrefab("Normal", patrol: false), new Vector3(40, 0, 0), Quaternion.identity);
             EngineHost.Step();
             TankEnemyController tank = enemy.GetComponent<TankEnemyController>();
             tank.ChangeHP(-tank.tank.maxHP);

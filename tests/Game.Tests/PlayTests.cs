@@ -8,11 +8,11 @@ namespace Game.Tests
     /// <summary>Level loading, start of play, HUD counters, weapons and packs, pause and its buttons.</summary>
     public class PlayTests : GameTest
     {
-        // Job 9: the loader builds the map's tiles one call at a time and holds the level scene back until they all exist.
+        // The loader builds the map's tiles one call at a time and holds the level scene back until they all exist.
         [Fact]
         public void LevelLoading_BuildsTilesThenActivatesLevelScene()
         {
-            var stone = new Material((Shader)null) { name = "1_2" };
+            var stone = new Material(null) { name = "1_2" };
             EngineHost.AddResource("Material/Envi/1_2", stone);
             Scenes.Persistent();
             EngineHost.Step();
@@ -74,7 +74,7 @@ namespace Game.Tests
 
         static string[] Names(params UITexture[] digits) => digits.Select(d => d.mainTexture.name).ToArray();
 
-        // Job 10: frozen with Ready/Go up; after 3 s of real time the world runs, the HUD is on and the player is immortal for a while.
+        // Frozen with Ready/Go up; after 3 s of real time the world runs, the HUD is on and the player is immortal for a while.
         [Fact]
         public void StartOfPlay_CountdownThenPlayWithTemporaryImmortality()
         {
@@ -103,7 +103,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 10 rules: the Level_0_0 tutorial shows on a first run only (saved flag), never on a replay.
+        // The Level_0_0 tutorial shows on a first run only (saved flag), never on a replay.
         [Theory]
         [InlineData(false, false, true)]
         [InlineData(true, false, false)]
@@ -129,7 +129,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 11: the level clock, score and quest counter are drawn with digit images.
+        // The level clock, score and quest counter are drawn with digit images.
         [Fact]
         public void HudCounters_ShowTimeScoreAndQuestDigits()
         {
@@ -150,7 +150,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 12: bullet buttons switch the shot and its glow; a special button greys out at 0 shots and comes back with ammo.
+        // Bullet buttons switch the shot and its glow; a special button greys out at 0 shots and comes back with ammo.
         [Fact]
         public void Weapons_SwitchSpendAndRefill()
         {
@@ -193,7 +193,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 12 rules: packs bought before a level apply to that level only; the shield pack blocks 5 hits.
+        // Packs bought before a level apply to that level only; the shield pack blocks 5 hits.
         [Fact]
         public void Packs_ApplyToOneLevelOnly()
         {
@@ -226,7 +226,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 12 rule: the player turret needs item 6 bought (only this test grants it) and serves once a level.
+        // The player turret needs item 6 bought (only this test grants it) and serves once a level.
         [Fact]
         public void PlayerTurret_NeedsItem6AndServesOncePerLevel()
         {
@@ -255,7 +255,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 13: pause freezes and slides the window in with the banner; resume slides it back and only then runs the world.
+        // Pause freezes and slides the window in with the banner; resume slides it back and only then runs the world.
         [Fact]
         public void Pause_ThenResumeAfterTheSlide()
         {
@@ -284,7 +284,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 13: replay reloads the level scene (with a web log line); home loads "1.Home" with time running again.
+        // Replay reloads the level scene (with a web log line); home loads "1.Home" with time running again.
         [Fact]
         public void Pause_ReplayReloadsLevel_HomeLoadsHome()
         {

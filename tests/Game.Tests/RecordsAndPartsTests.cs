@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     public class RecordsAndPartsTests : GameTest
     {
-        // Job 28: 36 records' stars summed and reported.
+        // 36 records' stars summed and reported.
         [Fact]
         public void TotalStarsSumAllRecordsAndAreReported()
         {
@@ -25,7 +25,7 @@ namespace Game.Tests
             Assert.StartsWith("achievement ACHIEVEMENT_ID_4_PLACEHOLDER 4.629", reports[4]);
         }
 
-        // Job 31: as the level scene loads, the play screen's widgets get their atlas images; a missing item the blank placeholder.
+        // As the level scene loads, the play screen's widgets get their atlas images; a missing item the blank placeholder.
         [Fact]
         public void PlayScreenWidgetsGetTheirAtlasImages()
         {
@@ -43,7 +43,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 28: area progress saved; earlier areas reported done.
+        // Area progress saved; earlier areas reported done.
         [Fact]
         public void AreaProgressIsSavedAndReported()
         {
@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal((2, 3), (GameState.DataPlayer.currArea, GameState.DataPlayer.currLevel));
         }
 
-        // Job 28: coins, packs and items saved for the next launch.
+        // Coins, packs and items saved for the next launch.
         [Fact]
         public void CoinPacksAndItemsAreSaved()
         {
@@ -79,7 +79,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 1 }, GameState.DataPlayer.ListItemTank);
         }
 
-        // Job 29: the banner slides in on real time (world frozen), holds 2 s, slides back and destroys itself.
+        // The banner slides in on real time (world frozen), holds 2 s, slides back and destroys itself.
         [Fact]
         public void SliderBannerSlidesInHoldsAndLeaves()
         {
@@ -105,7 +105,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 29: a parked bullet is stopped and moved away; the oldest parked one is reused first.
+        // A parked bullet is stopped and moved away; the oldest parked one is reused first.
         [Fact]
         public void PoolReusesOldestParkedBullet()
         {
@@ -127,7 +127,7 @@ namespace Game.Tests
             Assert.Equal(second, Assert.Single(PoolController.Bullet));
         }
 
-        // Job 29: an effect is destroyed once it and its children stopped; OnlyDeactivate keeps it.
+        // An effect is destroyed once it and its children stopped; OnlyDeactivate keeps it.
         [Fact]
         public void ShurikenEffectDestroysItselfOnceNoParticlesLive()
         {
@@ -147,7 +147,7 @@ namespace Game.Tests
             Assert.True(effects[1] != null);
         }
 
-        // Job 29: the light toggles every 0.05 s (two frames at 30 fps).
+        // The light toggles every 0.05 s (two frames at 30 fps).
         [Fact]
         public void LightFlickers()
         {
@@ -157,7 +157,7 @@ namespace Game.Tests
             Assert.Equal(new[] { false, false, true, true, false, false }, states);
         }
 
-        // Job 29: a copy of the mesh turns to face the camera.
+        // A copy of the mesh turns to face the camera.
         [Fact]
         public void ParticleMeshFacesTheCamera()
         {
@@ -179,7 +179,7 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(new Vector3(0, 0, -1), mesh.vertices[1]) < 1e-4f);
         }
 
-        // Job 29: trap and bullet damage roll from min up to max - 1.
+        // Trap and bullet damage roll from min up to max - 1.
         [Fact]
         public void TrapAndBulletDamageRollsExcludeTheirMaximum()
         {
@@ -187,13 +187,12 @@ namespace Game.Tests
             EngineHost.Step();
             GamePlay play = Scenes.Level();
             Trap thorn = play.GetTrap("Thorn");
-            Bullet shell = play.GetBullet("Player", "Player0", BULLETTYPE.NORMAL);
+            Bullet bullet = play.GetBullet("Player", "Player0", BULLETTYPE.NORMAL);
 
             Assert.Equal(Enumerable.Range(5, 5), Enumerable.Range(0, 500).Select(_ => thorn.GetDMG()).Distinct().OrderBy(d => d));
-            Assert.Equal(Enumerable.Range(10, 5), Enumerable.Range(0, 500).Select(_ => shell.GetDMG()).Distinct().OrderBy(d => d));
+            Assert.Equal(Enumerable.Range(10, 5), Enumerable.Range(0, 500).Select(_ => bullet.GetDMG()).Distinct().OrderBy(d => d));
         }
 
-        // Job 29.
         [Fact]
         public void ProGridsExtensions()
         {

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class StartupTests : GameTest
     {
-        // Job 1: first launch writes the defaults (wiping a stale save), a second launch keeps the saved data.
+        // First launch writes the defaults (wiping a stale save), a second launch keeps the saved data.
         [Fact]
         public void FirstLaunchWritesDefaultsAndSecondLaunchKeepsSavedData()
         {
@@ -36,7 +36,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 2: the JSON files are copied and parsed, on a device whose decimal separator is a comma too.
+        // The JSON files are copied and parsed, on a device whose decimal separator is a comma too.
         [Fact]
         public void GameDataIsCopiedAndParsed()
         {
@@ -53,13 +53,13 @@ namespace Game.Tests
             Assert.Equal(2, levels["3-8"].ListTrap["Trap"].idList["Thorn"]);
             ModelTank scout = GameState.ListModel.ListModelTank[levels["0-0"].dataTank.ListTank["Player"].idList["Player0"]];
             Assert.Equal(("Scout", 120), (scout.name, scout.hp));
-            ModelBullet shell = scout.Listbullet[BULLETTYPE.NORMAL];
-            Assert.Equal((10, 15, 0.6f), (shell.minDMG, shell.maxDMG, shell.rps));
+            ModelBullet bullet = scout.Listbullet[BULLETTYPE.NORMAL];
+            Assert.Equal((10, 15, 0.6f), (bullet.minDMG, bullet.maxDMG, bullet.rps));
             Assert.Equal("Fire", GameState.ListModel.ListModelTrap[1].name);
             NoErrors();
         }
 
-        // Job 2 rule: a copy already in persistentDataPath is kept.
+        // A copy already in persistentDataPath is kept.
         [Fact]
         public void GameDataCopyAlreadyInPersistentDataIsKept()
         {
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.Empty(GameState.ListModel.ListModelTank);
         }
 
-        // Job 3: a missing ClientConfig.conf is written with zeros and read back.
+        // A missing ClientConfig.conf is written with zeros and read back.
         [Fact]
         public void MissingClientConfigIsWrittenWithZerosAndReadBack()
         {
@@ -84,7 +84,7 @@ namespace Game.Tests
             Assert.Equal((0, 0), (ClientConfig.IsDownloaded, ClientConfig.Version));
         }
 
-        // Job 3 rules: an existing file is read as is; prefix match, last match wins, empty value gives the default,
+        // An existing file is read as is; prefix match, last match wins, empty value gives the default,
         // bool 0/1, hex.
         [Fact]
         public void ConfigReadRules()
@@ -108,7 +108,7 @@ namespace Game.Tests
             Assert.Equal((1, 0), (ClientConfig.IsDownloaded, ClientConfig.Version));
         }
 
-        // Job 4: the loading scene shows the localized status and 0%, then the import stops where the packed data is
+        // The loading scene shows the localized status and 0%, then the import stops where the packed data is
         // absent, or where its index would need MaHoa.Decrypt (left undecoded).
         [Theory]
         [InlineData(false, "DirectoryNotFoundException")]
@@ -140,7 +140,7 @@ namespace Game.Tests
             Assert.Empty(AtlasMgr.ListByteDecompress);
         }
 
-        // Job 5: atlas hit and miss; packed-file lookup by "path/filename", a root entry and an unknown name.
+        // Atlas hit and miss; packed-file lookup by "path/filename", a root entry and an unknown name.
         [Fact]
         public void AtlasAndPackedFileLookup()
         {

@@ -167,11 +167,11 @@ namespace Game.Tests
         /// <summary>
         /// Loads level (area, level) as the game does: the loader scene's SceneDataLoader reads the level's map from the
         /// unpacked files the host hands in (one tile), then loads the level scene additively. The level scene holds
-        /// the HUD, the windows, the player and GamePlay (or <paramref name="gamePlay"/>). Returns once play has
+        /// the HUD, the windows, the player and GamePlay (or <paramref name="gamePlayType"/>). Returns once play has
         /// started (GamePlay.Start ran). <paramref name="setup"/> runs inside the level scene's build.
         /// </summary>
         public static GamePlay Level(int area = 0, int level = 0, QUEST quest = QUEST.KILL, int maxQ = 10,
-            Type gamePlay = null, Action setup = null)
+            Type gamePlayType = null, Action setup = null)
         {
             GameState.currArea = area;
             GameState.currLevel = level;
@@ -192,7 +192,7 @@ namespace Game.Tests
                 var loader = Go("LoadObject");
                 Wire(loader.AddComponent<SceneDataLoader>());
             });
-            EngineHost.AddScene(levelName, () => BuildLevel(quest, maxQ, gamePlay ?? typeof(GamePlay), setup));
+            EngineHost.AddScene(levelName, () => BuildLevel(quest, maxQ, gamePlayType ?? typeof(GamePlay), setup));
             SceneManager.LoadScene("2.Play", LoadSceneMode.Additive);
             for (int i = 0; i < 20 && (GamePlay.Instance == null || !Started(GamePlay.Instance)); i++) EngineHost.Step();
             Assert.NotNull(GamePlay.Instance);

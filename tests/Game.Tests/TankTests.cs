@@ -97,7 +97,6 @@ static class Tanks
 
 public class TankTests : GameTest
 {
-    // Job 18
     [Fact]
     public void PlayerAimsAtTheTouchFiresTheCurrentBulletAndReloadsAtItsRate()
     {
@@ -118,7 +117,6 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 18 rules
     [Fact]
     public void PlayerDamageSparesImmortalAndShieldedTanksClampsAndLosesOnDeath()
     {
@@ -143,7 +141,6 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 19
     [Fact]
     public void EnemyTankDetectsAimsShootsAndStopsToShoot()
     {
@@ -159,7 +156,7 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 19 rule: a wall on layer 9 blocks the line of sight; on another layer it does not.
+    // A wall on layer 9 blocks the line of sight; on another layer it does not.
     [Fact]
     public void EnemyTankDoesNotSeeOrShootThroughAWall()
     {
@@ -181,7 +178,7 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 19 rule: a patrolling tank that chased the player goes back to its route once the player is gone.
+    // A patrolling tank that chased the player goes back to its route once the player is gone.
     [Fact]
     public void EnemyTankReturnsToItsPatrolRouteAfterAChase()
     {
@@ -203,21 +200,20 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 19 rules
     [Fact]
     public void EnemyTankPrefersTheProtectedTankWidensRangeWhenHitAndCountsItsDeath()
     {
-        TankEnemyController guard = null, far = null, spawn = null;
+        TankEnemyController near = null, far = null, spawn = null;
         GamePlay play = Tanks.Play(() =>
         {
             Scenes.Go("TankProtect").transform.position = new Vector3(0, 0, 10);
-            guard = Tanks.Tank("Hunter", 0, 4);
+            near = Tanks.Tank("Hunter", 0, 4);
             far = Tanks.Tank("Tanker", 30, 0);
             spawn = Tanks.Tank("Normal", 0, -30);
             spawn.EtankType = TANK_TYPE.SPAWN;
         });
-        Assert.True(guard._isDetect && !far._isDetect);
-        Assert.Equal("TankProtect", guard._Ttarget.name);
+        Assert.True(near._isDetect && !far._isDetect);
+        Assert.Equal("TankProtect", near._Ttarget.name);
         Assert.False(far.HPPheath.gameObject.activeSelf);
         far.ChangeHP(-5);
         Assert.True(far.rangeDetect == 10 && far.HPPheath.gameObject.activeSelf);
@@ -232,7 +228,7 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 20 (with the navigation messages every boss handles alike)
+    // Also checks the navigation messages every boss handles alike.
     [Fact]
     public void BossZone1TurnsAngryAtHalfHealthAndDropsSlowTrapsInsideTheMap()
     {
@@ -294,7 +290,7 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 20: escorts killed before the boss's next hit count, whether that hit comes at once (both dead) or
+    // Escorts killed before the boss's next hit count, whether that hit comes at once (both dead) or
     // after the charge removed the other one.
     [Theory]
     [InlineData(1)]
@@ -336,7 +332,6 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 20
     [Fact]
     public void BossZone3FiresWhenFollowingAndLaysLavaTrapsOnceAngry()
     {
@@ -368,7 +363,6 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 20
     [Fact]
     public void BossZone4HitsCoolThePlayerBerserkRefillsAndTheUltimateKillsUnlessFrozen()
     {
@@ -400,7 +394,6 @@ public class TankTests : GameTest
         NoErrors();
     }
 
-    // Job 21
     [Fact]
     public void GroupPatrolsItsRouteThenItsLeaderMovesOnAlongItsOwn()
     {

@@ -16,7 +16,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_TutorialSlidesInFreezesTypesTheLocalizedTextAndTheCloseButtonUnfreezes()
+        public void TutorialSlidesInFreezesTypesTheLocalizedTextAndTheCloseButtonUnfreezes()
         {
             TutorialHandle tutorial = Tutorial();
             Assert.Equal("black_transparent", tutorial.BG.GetComponent<UITexture>().mainTexture.name);
@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_ATutorialWithItsOwnBackgroundIgnoresTheCloseButtonAndHidesWithItsBackground()
+        public void ATutorialWithItsOwnBackgroundIgnoresTheCloseButtonAndHidesWithItsBackground()
         {
             TutorialHandle tutorial = Tutorial();
             GameObject background = Scenes.Go("AreaBackground");
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_TheWinWindowShareButtonShowsTheFacebookLoadingAndResult()
+        public void TheWinWindowShareButtonShowsTheFacebookLoadingAndResult()
         {
             Scenes.Persistent();
             EngineHost.Step();
@@ -96,7 +96,7 @@ namespace Game.Tests
         static AudioClip Clip(string name) => new AudioClip { name = name, length = 0.5f };
 
         [Fact]
-        public void Job27_SoundPlaysThemesAndEffectsAtTheSavedVolumesAndNothingWhileSwitchedOff()
+        public void SoundPlaysThemesAndEffectsAtTheSavedVolumesAndNothingWhileSwitchedOff()
         {
             PlayerPrefs.SetInt("isCreate", 1);
             PlayerPrefs.SetInt("isSound", 1);
