@@ -62,7 +62,7 @@ namespace Apex.Services
 	{
 		readonly Dictionary<System.Type, List<object>> subscribers = new Dictionary<System.Type, List<object>>();
 
-		List<object> For<T>()
+		List<object> SubscribersOf<T>()
 		{
 			List<object> list;
 			if (!subscribers.TryGetValue(typeof(T), out list))
@@ -75,24 +75,24 @@ namespace Apex.Services
 
 		public void Subscribe<T>(IHandleMessage<T> subscriber)
 		{
-			List<object> list = For<T>();
+			List<object> list = SubscribersOf<T>();
 			if (!list.Contains(subscriber)) list.Add(subscriber);
 		}
 
 		public void Unsubscribe<T>(IHandleMessage<T> subscriber)
 		{
-			For<T>().Remove(subscriber);
+			SubscribersOf<T>().Remove(subscriber);
 		}
 
 		// Posts to a copy of the subscriber list, so handlers may unsubscribe while handling.
 		// A subscriber that is a destroyed engine object is dropped.
 		public void Post<T>(T message)
 		{
-			List<object> list = For<T>();
+			List<object> list = SubscribersOf<T>();
 			foreach (object subscriber in list.ToArray())
 			{
-				UnityEngine.Object dead = subscriber as UnityEngine.Object;
-				if (subscriber is UnityEngine.Object && dead == null)
+				UnityEngine.Object engineObject = subscriber as UnityEngine.Object;
+				if (subscriber is UnityEngine.Object && engineObject == null)
 				{
 					list.Remove(subscriber);
 					continue;

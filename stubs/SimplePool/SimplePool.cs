@@ -20,7 +20,7 @@ public static class SimplePool
 		while (obj == null && parked.Count > 0) obj = parked.Pop();   // skips instances destroyed meanwhile
 		if (obj == null)
 		{
-			obj = (GameObject)Object.Instantiate(prefab, pos, rot);
+			obj = Object.Instantiate(prefab, pos, rot);
 			obj.AddComponent<SimplePoolMember>().prefab = prefab;
 			return obj;
 		}

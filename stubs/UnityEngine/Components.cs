@@ -26,7 +26,7 @@ namespace UnityEngine
             if (data == null || data.Length < 24) return false;
             if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
-                width = BE(data, 16); height = BE(data, 20);
+                width = BigEndianInt(data, 16); height = BigEndianInt(data, 20);
                 return true;
             }
             if (data[0] == 0xFF && data[1] == 0xD8)
@@ -37,7 +37,7 @@ namespace UnityEngine
                 }
             return false;
         }
-        static int BE(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
+        static int BigEndianInt(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
     }
 
     public class Shader : Object

@@ -378,9 +378,9 @@ namespace UnityEngine
 
         static void Report(Exception e, MonoBehaviour b, string where)
         {
-            string obj = ReferenceEquals(b.go, null) ? "" : " on '" + b.go.name + "'";
+            string onObject = ReferenceEquals(b.go, null) ? "" : " on '" + b.go.name + "'";
             var frame = e.StackTrace?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System.") && !l.StartsWith("at Interop.") && !l.StartsWith("at Microsoft."));
-            Debug.LogError(e.GetType().FullName + ": " + e.Message + " (in " + b.GetType().Name + "." + where + obj + ")" + (frame != null ? "\n   " + frame : ""));
+            Debug.LogError(e.GetType().FullName + ": " + e.Message + " (in " + b.GetType().Name + "." + where + onObject + ")" + (frame != null ? "\n   " + frame : ""));
         }
 
         // ---- coroutines ----

@@ -89,11 +89,11 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default(T); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(this, includeInactive, l); return l.Count > 0 ? l[0] : default(T); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(this, includeInactive, l); return l.ToArray(); }
-        static void Collect<T>(GameObject go, bool inactive, List<T> list)
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
-            if (!inactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !go.activeInHierarchy) return;
             foreach (var c in go.comps) if (c is T t) list.Add(t);
-            foreach (var ch in go.tr.children) Collect(ch.go, inactive, list);
+            foreach (var ch in go.tr.children) Collect(ch.go, includeInactive, list);
         }
 
         public static GameObject Find(string name)

@@ -94,10 +94,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(string kind, object message, bool error)
+        static void Write(string prefix, object message, bool error)
         {
             string text = message == null ? "Null" : message.ToString();
-            Console.WriteLine(kind + text);
+            Console.WriteLine(prefix + text);
             EngineHost.Log.Add(text);
             if (error) EngineHost.Errors.Add(text);
         }
