@@ -130,10 +130,9 @@ public class ArtilleryBulletController : BulletController
             // 'E' gives "ExplosiveE", which sets which side the blast damages.
             explosive.tag = "Explosive"+gameObject.tag[gameObject.tag.Length-1];
             explosive.transform.parent = Clone;
-            ExplosiveController exp = explosive.GetComponent<ExplosiveController>();
             // Must follow Spawn, because a pooled explosion still holds the previous hit list and
             // needs its despawn timer restarted.
-            exp.Reset();
+            explosive.GetComponent<ExplosiveController>().Reset();
             SoundController.Instance.LoadSoundEffect(SFX_TYPE.EXPLODE, transform.localPosition);
         }
 

@@ -73,12 +73,12 @@ public abstract class BulletController : MonoBehaviour
 
         StartCoroutine(Explosive(0));
     }
-    public void TankHit(GameObject Tank)
+    public void TankHit(GameObject tankObject)
     {
-        TankController tankS = Tank.GetComponent<TankController>();
+        TankController tankController = tankObject.GetComponent<TankController>();
         // Damage is applied as a negative HP change. The bullet's temp adds heat.
-        tankS.ChangeHP(-bullet.GetDMG());
-        tankS.ChangeTemp(bullet.temp);
+        tankController.ChangeHP(-bullet.GetDMG());
+        tankController.ChangeTemp(bullet.temp);
     }
 
     public abstract IEnumerator Explosive(float time);

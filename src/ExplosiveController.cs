@@ -82,12 +82,12 @@ public class ExplosiveController : MonoBehaviour
         _inProcess = false;
     }
 
-    void TankHit(GameObject Tank)
+    void TankHit(GameObject tankObject)
     {
-        TankController tankS = Tank.GetComponent<TankController>();
-        tankS.ChangeHP(-bullet.GetDMG());
+        TankController tankController = tankObject.GetComponent<TankController>();
+        tankController.ChangeHP(-bullet.GetDMG());
         // Heat comes from the explosion's own temp, not from bullet.temp.
-        tankS.ChangeTemp(temp);
+        tankController.ChangeTemp(temp);
     }
 
     IEnumerator Waitting4Process(Collider other)

@@ -27,10 +27,10 @@ public class HPProgress : ProgressBar {
         ftime2Change = Time.deltaTime;
 
         PplaneUI = new Plane(Vector3.forward, Vector3.zero);
-        GameObject camNull = GameObject.Find("CameraUI");
-        if (camNull != null)
+        GameObject cameraUI = GameObject.Find("CameraUI");
+        if (cameraUI != null)
         {
-            CcameraUI = camNull.GetComponent<Camera>();
+            CcameraUI = cameraUI.GetComponent<Camera>();
         }
         else Debug.LogError("Null cameraUI");
     }

@@ -19,15 +19,15 @@ public class PoolController : MonoBehaviour {
 		// Reuses the oldest parked bullet first; the prefab is only instantiated when the pool is
 		// empty.
 		if (Bullet.Count > 0) {
-			GameObject sss = Bullet [0];
-			sss.transform.localPosition = point.position;  
-			sss.transform.localRotation = point.rotation;  
+			GameObject parked = Bullet [0];
+			parked.transform.localPosition = point.position;  
+			parked.transform.localRotation = point.rotation;  
 			Bullet.RemoveAt (0);
-            return sss;
+            return parked;
 		}
 		else
         {
-            return Instantiate(PbfBullet, point.position, point.rotation) as GameObject;
+            return Instantiate(PbfBullet, point.position, point.rotation);
         }
 	}
 

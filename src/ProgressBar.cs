@@ -47,7 +47,7 @@ public abstract class ProgressBar : MonoBehaviour {
     public void Start()
     {
         camera = GameObject.Find("Camera 3D").GetComponent<Camera>();
-        _anchor = GameObject.Find("UI Root").gameObject;
+        _anchor = GameObject.Find("UI Root");
 
         TprogressBar = _anchor.transform.FindChild("HpBar");
         transform.parent = TprogressBar;
@@ -60,17 +60,17 @@ public abstract class ProgressBar : MonoBehaviour {
     /// </summary>
     public void ChangePosition(Vector3 distance)
     {
-        Vector3 ssss = camera.WorldToScreenPoint(tankController.transform.position + distance);
+        Vector3 screenPoint = camera.WorldToScreenPoint(tankController.transform.position + distance);
 
-        Ray ray = CcameraUI.ScreenPointToRay(ssss);
+        Ray ray = CcameraUI.ScreenPointToRay(screenPoint);
         float dist;
-        Vector3 vvv = Vector3.zero;
+        Vector3 barPosition = Vector3.zero;
         if (PplaneUI.Raycast(ray, out dist))
         {
-            vvv = ray.GetPoint(dist);
+            barPosition = ray.GetPoint(dist);
         }
 
-        transform.position = vvv;
+        transform.position = barPosition;
     }
 
     /// <summary>

@@ -7,19 +7,19 @@ public class SliderController : MonoBehaviour {
 	public UITexture BackGround;
 	public UITexture Icon;
 	bool isCheckPush;
-	float timeStart;
+	float holdTime;
 	float lastTime;
 	
 	void Awake()
 	{
-		BackGround.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "black_transparent");
+		BackGround.mainTexture = AtlasMgr.Instance.Load("UI", "black_transparent");
 	}
 	
 	// Use this for initialization
 	void Start () {
 		DOTween.Init();
 		isCheckPush = false;
-		timeStart = 0f;
+		holdTime = 0f;
 		this.gameObject.transform.DOMove(EndPoint.position, 1f).SetEase(Ease.Linear).OnComplete(NextMove).SetUpdate(UpdateType.Normal, true);
 	}
 	
@@ -27,9 +27,9 @@ public class SliderController : MonoBehaviour {
 	void Update () {
 		if (isCheckPush) {
 		// Holds the banner for two seconds of real time before sliding it back.
-		if (timeStart >= 2f) {
+		if (holdTime >= 2f) {
 			isCheckPush = false;
-			timeStart = 0f;
+			holdTime = 0f;
 			this.MoveUp();
 		}
 		else
@@ -39,14 +39,14 @@ public class SliderController : MonoBehaviour {
 			float delta = Time.realtimeSinceStartup - lastTime;
 			lastTime = Time.realtimeSinceStartup;
 			
-			timeStart += delta;
+			holdTime += delta;
 		}
 		}
 	}
 	
 	void NextMove()
 	{
-		timeStart = 0f;
+		holdTime = 0f;
 		// Resets the baseline so the first frame's delta doesn't include the slide-in time.
 		lastTime = Time.realtimeSinceStartup;
 		isCheckPush = true;

@@ -11,7 +11,7 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour {
 	/// untouched. The original vertices are kept as the unrotated reference.
 	/// </summary>
 	void Awake() {
-		mesh = (Mesh)Instantiate(GetComponent<ParticleSystemRenderer>().mesh);
+		mesh = Instantiate(GetComponent<ParticleSystemRenderer>().mesh);
 		GetComponent<ParticleSystemRenderer>().mesh = mesh;
 		vertices = new Vector3[mesh.vertices.Length];
 		for(int i = 0; i < vertices.Length; i++) {
