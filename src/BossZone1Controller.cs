@@ -224,11 +224,11 @@ public class BossZone1Controller : TankEnemyController, IHandleMessage<UnitNavig
 			}
 		} while (itime < 1000);
 		if (itime > 9999) {
-			GameObject temp = Instantiate (PfbWarning, randPoint + new Vector3(0, 0.1f, 0), Quaternion.Euler(90, 0, 0)) as GameObject;
+			GameObject temp = Instantiate (PfbWarning, randPoint + new Vector3(0, 0.1f, 0), Quaternion.Euler(90, 0, 0));
 			temp.transform.parent = Clone;
 			Destroy (temp, ftimeWarningLife);
 
-			GameObject temp2 = Instantiate (PfbSlowTrap, randPoint, Quaternion.identity) as GameObject;
+			GameObject temp2 = Instantiate (PfbSlowTrap, randPoint, Quaternion.identity);
 			// The trap stays inactive until the warning has shown for ftimeWarningLife; its
 			// lifetime counts from spawn, so it is active for ftimeSlowTrapLife.
 			temp2.SetActive (false);

@@ -297,12 +297,12 @@ public class BossZone2Controller : TankEnemyController, IHandleMessage<UnitNavig
 		// Points within 1 unit of the player spawn no escort, so the kill target counts only
 		// escorts actually spawned.
 		for (int i=0; i < TsupportSpwanPoints.GetChild (zone).childCount; i++) {
-			Transform Point = TsupportSpwanPoints.GetChild (zone).GetChild (i);
-			if( !Apex.UnityExtensions.Approximately(Point.position, _GOplayer.transform.position, 1)){
-				GameObject temp = Instantiate (PfbSuport, Point.position, Point.rotation) as GameObject;
-				GamePlay.Instance.EnemyList.Add(temp.GetComponent <EnemyController > ());
-				temp.transform.parent = Clone;
-				_TCsupports.Add (temp.GetComponent<TankController> () );
+			Transform spawnPoint = TsupportSpwanPoints.GetChild (zone).GetChild (i);
+			if( !Apex.UnityExtensions.Approximately(spawnPoint.position, _GOplayer.transform.position, 1)){
+				GameObject support = Instantiate (PfbSuport, spawnPoint.position, spawnPoint.rotation);
+				GamePlay.Instance.EnemyList.Add(support.GetComponent <EnemyController > ());
+				support.transform.parent = Clone;
+				_TCsupports.Add (support.GetComponent<TankController> () );
 				_enemyDieMaxCount++;
 			}
 		}

@@ -91,10 +91,10 @@ public class BossZone3Controller : TankEnemyController, IHandleMessage<UnitNavig
         // Registered here because the base Start skips objects tagged Boss.
         GamePlay.Instance.EnemyList.Add(gameObject.GetComponent<EnemyController>());
 
-        Transform tparent = GameObject.Find("SpecialPoint").transform;
+        Transform specialPoint = GameObject.Find("SpecialPoint").transform;
         // Reparents the scene object named SpecialPoint under the gun so the special muzzles turn
         // with it.
-        tparent.parent = Gun;
+        specialPoint.parent = Gun;
     }
 
     // Update is called once per frame
@@ -129,15 +129,15 @@ public class BossZone3Controller : TankEnemyController, IHandleMessage<UnitNavig
     {
         if (!_bfollow)
         {
-            action = 0;
+            action = (int)Action.IDLE;
         }
         else if (_bangry == false)
         {
-            action = 1;
+            action = (int)Action.ATTACK;
         }
         else
         {
-            action = 2;
+            action = (int)Action.ANGRY;
         }
     }
 
@@ -297,22 +297,22 @@ public class BossZone3Controller : TankEnemyController, IHandleMessage<UnitNavig
             // The warning marker and trap are placed at a fixed height and laid flat by the 90
             // degree x rotation.
             tRandPoint.y = 0.51f;
-            GameObject tlava = Instantiate(PfbWarning, tRandPoint, Quaternion.Euler(90, 0, 0)) as GameObject;
-            tlava.transform.parent = Clone;
-            Destroy(tlava, ftimeWarningLife);
+            GameObject warning = Instantiate(PfbWarning, tRandPoint, Quaternion.Euler(90, 0, 0));
+            warning.transform.parent = Clone;
+            Destroy(warning, ftimeWarningLife);
             // The trap stays hidden while the warning shows, and its life counts from spawn, so it
             // is active for ftimeLavaTrapLife seconds.
-            GameObject tgoLava = Instantiate(PfbLavaTrap, tRandPoint, Quaternion.identity) as GameObject;
+            GameObject tgoLava = Instantiate(PfbLavaTrap, tRandPoint, Quaternion.identity);
             tgoLava.SetActive(false);
             tgoLava.transform.parent = Clone;
             Destroy(tgoLava, ftimeLavaTrapLife + ftimeWarningLife);
             StartCoroutine(LavaEffect(tgoLava));
         }
     }
-    IEnumerator LavaEffect(GameObject slowTrap)
+    IEnumerator LavaEffect(GameObject lavaTrap)
     {
         yield return new WaitForSeconds(ftimeWarningLife);
-        slowTrap.SetActive(true);
+        lavaTrap.SetActive(true);
     }
 
     void SpecialShoot()
@@ -365,12 +365,12 @@ public class BossZone3Controller : TankEnemyController, IHandleMessage<UnitNavig
     {
         switch (action)
         {
-            case 0:
+            case (int)Action.IDLE:
                 break;
-            case 1:
+            case (int)Action.ATTACK:
                 NormalAttack();
                 break;
-            case 2:
+            case (int)Action.ANGRY:
                 AngryAttack();
                 break;
             default: break;

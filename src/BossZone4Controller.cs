@@ -30,7 +30,7 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
     private bool _berserk;
 
     private PlayerController _player;
-    private bool _bisPlayerFreesize;
+    private bool _bisPlayerFreeze;
 
     private bool _isFighting;
 
@@ -365,18 +365,18 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
     /// In the freeze state rockets come after every shot with no pause, and the ultimate skips its
     /// kill.
     /// </summary>
-    public void Change2FreesizeAction()
+    public void Change2FreezeAction()
     {
         ftimeWait2Change = 0f;
         _inormalShootMaxCount = 1;
-        _bisPlayerFreesize = true;
+        _bisPlayerFreeze = true;
     }
 
-    public void EndFreesizeAction()
+    public void EndFreezeAction()
     {
         ftimeWait2Change = currBullet.rps;
         _inormalShootMaxCount = 3;
-        _bisPlayerFreesize = false;
+        _bisPlayerFreeze = false;
     }
 
     /// <summary>
@@ -390,7 +390,7 @@ public class BossZone4Controller : TankEnemyController, IHandleMessage<UnitNavig
         action = 5;
         _unit.Stop();
         yield return new WaitForSeconds(ftimeDelayAfterUltimate);
-        if (!_bisPlayerFreesize)
+        if (!_bisPlayerFreeze)
         {
             Vector3 spawn = new Vector3(_player.gameObject.transform.position.x,
                 _player.gameObject.transform.position.y + 1.0f,

@@ -93,24 +93,24 @@ public abstract class EnemyController : TankController
         _Ttarget = _Tplayer;
         if (_Tprotect != null)
         {
-            float tDistance = Vector3.Distance(transform.position, _Tprotect.position);
-            bool tisDetect = false;
-            bool tisFace = false;
-            if (tDistance <= rangeDetect)
+            float protectDistance = Vector3.Distance(transform.position, _Tprotect.position);
+            bool protectDetect = false;
+            bool protectFace = false;
+            if (protectDistance <= rangeDetect)
             {
-                tisDetect = true;
+                protectDetect = true;
                 if (currBullet.type == BULLETTYPE.ARTILLERY)
                 {
-                    tisFace = true;
+                    protectFace = true;
                    
                 }
-                else { tisFace = IsFace(_Tprotect); }
+                else { protectFace = IsFace(_Tprotect); }
             }
-            if (tisDetect)
+            if (protectDetect)
             {
-                fdistance = tDistance;
-                t_isDetect = tisDetect;
-                t_isFace = tisFace;
+                fdistance = protectDistance;
+                t_isDetect = protectDetect;
+                t_isFace = protectFace;
                 _Ttarget = _Tprotect;
             }
         }
@@ -162,10 +162,6 @@ public abstract class EnemyController : TankController
         if (!Physics.Linecast(SelfPos, TargetPos, out hit, layerMask))
         {
             ret = true;
-        }
-        else
-        {
-            Vector3 obs = new Vector3(hit.collider.gameObject.transform.position.x, SelfPos.y, hit.collider.gameObject.transform.position.z);
         }
 
         return ret;

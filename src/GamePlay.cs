@@ -590,7 +590,7 @@ public class GamePlay : MonoBehaviour {
 
     void LoadTankModel(){  
       // currTank indexes Tank_Model directly, so it must be below Tank_Model.Length.
-      GameObject Model = Instantiate(Tank_Model[GameState.DataPlayer.currTank], playerController.transform.position, playerController.transform.rotation) as GameObject;
+      GameObject Model = Instantiate(Tank_Model[GameState.DataPlayer.currTank], playerController.transform.position, playerController.transform.rotation);
       Model.name = "Model";
       // The shoot point is moved off the old model first so it is not destroyed along with it,
       // then reattached at the new gun's "Point".
@@ -1111,7 +1111,7 @@ public class GamePlay : MonoBehaviour {
 //               BUTTON   BUTTON   BUTTON   BUTTON
 //===================================================================
   public void btn_Shield_Click () {
-    GameObject Item = Instantiate(ShieldPrejab, Vector3.zero, Quaternion.identity) as GameObject;
+    GameObject Item = Instantiate(ShieldPrejab, Vector3.zero, Quaternion.identity);
     Item.GetComponent<ItemController>().OnTriggerEnter(playerController.GetComponent<Collider>());
   }
 

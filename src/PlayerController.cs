@@ -196,8 +196,8 @@ public class PlayerController : TankController
         {
             BossZone4Controller boss = enemy as BossZone4Controller;
             if (boss == null) continue;
-            if (freeze) boss.Change2FreesizeAction();
-            else boss.EndFreesizeAction();
+            if (freeze) boss.Change2FreezeAction();
+            else boss.EndFreezeAction();
         }
     }
 }

@@ -175,7 +175,7 @@ public class SceneDataLoader : MonoBehaviour
             string numMat = loadTileTools[numObject][3].str;
             TileToolRenderer.sharedMaterial = GameState.ListMaterial[numMat];
 
-            var TempTile = Instantiate(TileToolObject, Vector3.zero, Quaternion.identity) as GameObject;
+            var TempTile = Instantiate(TileToolObject, Vector3.zero, Quaternion.identity);
             TempTile.transform.position = new Vector3(loadTileTools[numObject][0][0].f, loadTileTools[numObject][0][1].f, loadTileTools[numObject][0][2].f);
             TempTile.transform.eulerAngles = new Vector3(loadTileTools[numObject][1][0].f, loadTileTools[numObject][1][1].f, loadTileTools[numObject][1][2].f);
             TempTile.layer = (int)loadTileTools[numObject][4].f;

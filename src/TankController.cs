@@ -44,7 +44,7 @@ public abstract class TankController : MonoBehaviour
     /// </summary>
     protected T LoadBar<T>(ref GameObject bar) where T : ProgressBar
     {
-        bar = Instantiate(bar) as GameObject;
+        bar = Instantiate(bar);
         T progress = bar.GetComponent<T>();
         progress.tankController = this;
         return progress;

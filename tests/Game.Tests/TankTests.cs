@@ -352,11 +352,11 @@ public class TankTests : GameTest
         ParticleSystem fire = boss.NormalPoints.GetChild(0).GetComponent<ParticleSystem>();
         Assert.False(fire.isPlaying);
         Tanks.Fight(boss);
-        Assert.True(boss.action == 1 && fire.isPlaying);
+        Assert.True(boss.action == (int)TankEnemyController.Action.ATTACK && fire.isPlaying);
         Assert.Empty(Tanks.Cloned("LavaTrap(Clone)"));
         boss.ChangeHP(-900);
         Frames(0.1f);
-        Assert.Equal(2, boss.action);
+        Assert.Equal((int)TankEnemyController.Action.ANGRY, boss.action);
         List<Transform> traps = Tanks.Cloned("LavaTrap(Clone)");
         Assert.Equal(2, traps.Count);
         Assert.All(traps, t => Assert.Equal(0.51f, t.position.y, 3));
