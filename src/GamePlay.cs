@@ -125,7 +125,7 @@ public class GamePlay : MonoBehaviour {
 
   GameObject _GO_ReSpawn;
   UILabel _lbl_Coin;
-  int _coindNed2Save = 50;
+  int _coinNeed2Save = 50;
   public int currCoin;
 
   //Load
@@ -880,7 +880,7 @@ public class GamePlay : MonoBehaviour {
     GameState.DataPlayer.UpdateCoin();
     // With the respawn offer, the coins are shown against its cost.
     if (_GO_ReSpawn.activeSelf) {
-      _lbl_Coin.text = GameState.DataPlayer.coin +" / " + _coindNed2Save;
+      _lbl_Coin.text = GameState.DataPlayer.coin +" / " + _coinNeed2Save;
     } else {
       _lbl_Coin.text = GameState.DataPlayer.coin.ToString();
     }
@@ -1065,9 +1065,7 @@ public class GamePlay : MonoBehaviour {
     int ID = GameState.ListDataLevel.ListLevel [GetLevel ()].ListTrap ["Trap"].idList [name];
     ModelTrap modelTrap = GameState.ListModel.ListModelTrap [ID];
 
-    Trap trap = new Trap (modelTrap);
-    
-    return trap;
+    return new Trap (modelTrap);
   }
   
 
@@ -1111,8 +1109,8 @@ public class GamePlay : MonoBehaviour {
 //               BUTTON   BUTTON   BUTTON   BUTTON
 //===================================================================
   public void btn_Shield_Click () {
-    GameObject Item = Instantiate(ShieldPrejab, Vector3.zero, Quaternion.identity);
-    Item.GetComponent<ItemController>().OnTriggerEnter(playerController.GetComponent<Collider>());
+    GameObject shield = Instantiate(ShieldPrejab, Vector3.zero, Quaternion.identity);
+    shield.GetComponent<ItemController>().OnTriggerEnter(playerController.GetComponent<Collider>());
   }
 
   public void btn_PlayerTurret_Click () {
@@ -1258,18 +1256,17 @@ public class GamePlay : MonoBehaviour {
   }
 
   public void btn_TestAddHP_Click () {
-    int maxHP = playerController.tank.maxHP;
-    playerController.tank.currHP = maxHP;
+    playerController.tank.currHP = playerController.tank.maxHP;
     playerController.HPPheath.Reload();
   }
 
   public void btn_SaveMe_Click () {
-    // Respawning costs _coindNed2Save coins (50); with fewer coins the click does nothing and the
+    // Respawning costs _coinNeed2Save coins (50); with fewer coins the click does nothing and the
     // lose screen stays up.
-    if (GameState.DataPlayer.coin >= _coindNed2Save) {
+    if (GameState.DataPlayer.coin >= _coinNeed2Save) {
       // _isPause is cleared so the level can end again after the respawn.
       _isPause =false;
-      GameState.DataPlayer.coin -= _coindNed2Save;
+      GameState.DataPlayer.coin -= _coinNeed2Save;
       GameState.DataPlayer.UpdateCoin ();
       // GameLose has already credited currCoin, so it is zeroed here to keep the next win or loss
       // from adding it again.

@@ -6,7 +6,7 @@ public class SUIHealthBar : MonoBehaviour {
 		
 	void Awake() {
 		// Both images come from the shared "UI" atlas and are set in Awake, before any Start runs.
-		HealthBar_BG.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "black_transparent");
-		HealthBar_FG.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "loading_bar_full");
+		HealthBar_BG.mainTexture = AtlasMgr.Instance.Load("UI", "black_transparent");
+		HealthBar_FG.mainTexture = AtlasMgr.Instance.Load("UI", "loading_bar_full");
 	}
 }
