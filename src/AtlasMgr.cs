@@ -103,8 +103,7 @@ public class AtlasMgr : MonoBehaviour {
             MyAtlas.Add(SAtlas);
             for (int k = 0; k < filePaths.Length; k++)
             {
-                string item_name = string.Empty;
-                item_name = filePaths[k].Replace(PATH + SAtlas.Name + "/", string.Empty).Replace(".png", string.Empty);
+                string item_name = filePaths[k].Replace(PATH + SAtlas.Name + "/", string.Empty).Replace(".png", string.Empty);
                 // In this path ItemId is the file position and AtlasId is the directory index into
                 // MyAtlas, as LoadItem reads them.
                 var tmpAtl = new AtlasItem(k, j, SAtlas.Name, item_name);

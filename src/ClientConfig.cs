@@ -68,7 +68,7 @@ public class Config
     public T Read<T>(string name, T value, bool hex = false)
     {
         string getValue = null;
-        T returnValue = (T)Convert.ChangeType(value, typeof(T));
+        T returnValue = value;
         int currentLine = 0;
         try
         {

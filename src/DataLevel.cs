@@ -16,15 +16,15 @@ public class DataLevel
 	{
 		this.ListLevel = new Dictionary<string, DataModelLevel>();
 		JSONObject jsonList = json.GetField("Level");
-		int temp1 = 0;
-		int temp2 = 0;
+		int area = 0;
+		int level = 0;
 		
 		for ( int i = 0; i < jsonList.Count; i++ )
 		{
 			DataModelLevel data = new DataModelLevel(jsonList[i]);
-			temp1 = i / maxLevel;
-			temp2 = i % maxLevel;
-			this.ListLevel.Add(temp1 + "-" + temp2, data);
+			area = i / maxLevel;
+			level = i % maxLevel;
+			this.ListLevel.Add(area + "-" + level, data);
 		}
 		
 		this.ListQuestion = new Dictionary<int, DataQuestion>();
@@ -241,8 +241,8 @@ public class DatabaseLevel
 			}
 		}
 		
-		string time_temp = temp.mission + "," + time + "," + star.ToString() + "," + score.ToString();
-		PlayerPrefs.SetString(level, time_temp);
+		string record = temp.mission + "," + time + "," + star.ToString() + "," + score.ToString();
+		PlayerPrefs.SetString(level, record);
 		PlayerPrefs.Save();
 	}
 }

@@ -10,10 +10,10 @@ public class HomeTankLoader : MonoBehaviour {
 	}
 
 	IEnumerator Start () {
-		GameObject variableT_AssetBundleManager = GameObject.Find ("AssetBundleManager");
+		GameObject last_AssetBundleManager = GameObject.Find ("AssetBundleManager");
 
-		if (variableT_AssetBundleManager != null) {
-			Destroy (variableT_AssetBundleManager);
+		if (last_AssetBundleManager != null) {
+			Destroy (last_AssetBundleManager);
 
 			yield return StartCoroutine (Initialize ());
 		} else {
@@ -46,9 +46,9 @@ public class HomeTankLoader : MonoBehaviour {
 			for (int i = 0; i < ModelHome.Length; i++) {
 				// Matched by object name, so the model named "3" gets tank_player3.
 				if (ModelHome [i].name == id.ToString ()) {
-					MeshRenderer[] mesh = ModelHome [i].GetComponentsInChildren<MeshRenderer> ();
-					for (int j = 0; j < mesh.Length; j++) {
-						mesh [j].material = material;
+					MeshRenderer[] renderers = ModelHome [i].GetComponentsInChildren<MeshRenderer> ();
+					for (int j = 0; j < renderers.Length; j++) {
+						renderers [j].material = material;
 					}
 				}
 			}

@@ -233,9 +233,9 @@ public class OptionsHandler : MonoBehaviour {
     }
     void SwitchSound() {
         if (GameState.DataSetting.isSound == 0)
-            btn_SwitchSound.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "switch1");
+            btn_SwitchSound.mainTexture = AtlasMgr.Instance.Load("UI", "switch1");
         else
-            btn_SwitchSound.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "switch2");
+            btn_SwitchSound.mainTexture = AtlasMgr.Instance.Load("UI", "switch2");
     }
     /// <summary>
     /// The first call after Awake only syncs both sliders from DataSetting and sets the flag. Later
@@ -340,13 +340,13 @@ public class OptionsHandler : MonoBehaviour {
     /// </summary>
     void SwitchControl() {
         if (GameState.DataSetting.controller == 0) {
-            btn_SwitchControl.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "switch2");
+            btn_SwitchControl.mainTexture = AtlasMgr.Instance.Load("UI", "switch2");
             GlowLeft.SetActive(true);
             GlowRight.SetActive(false);
         }
         else
         {
-            btn_SwitchControl.mainTexture = (Texture)AtlasMgr.Instance.Load("UI", "switch1");
+            btn_SwitchControl.mainTexture = AtlasMgr.Instance.Load("UI", "switch1");
             GlowLeft.SetActive(false);
             GlowRight.SetActive(true);
         }
@@ -363,10 +363,10 @@ public class OptionsHandler : MonoBehaviour {
         
         // The pressed button's GameObject name must be an integer language index; int.Parse throws
         // FormatException for any other name.
-        int getName = int.Parse(UIButton.current.name);
-        ChangeSpriteButtonLanguage(getName);
+        int language = int.Parse(UIButton.current.name);
+        ChangeSpriteButtonLanguage(language);
         // Listeners of ON_CHANGE_LANGUAGE run after DataSetting.Language is already updated.
-        GameState.DataSetting.Language = (LANGUAGE)getName;
+        GameState.DataSetting.Language = (LANGUAGE)language;
         GameState.DataSetting.UpdateDataSetting();
         this.PostEvent(EVENT_ID.ON_CHANGE_LANGUAGE);
     }

@@ -55,7 +55,7 @@ public class Player {
         currArea = area; currLevel = level;
         // Percent of nine levels. For example, level 3 gives 3 / 9 * 100 ≈ 33.3, and level 9 gives
         // 100.
-        float per = (float)level / 9f * 100f;
+        float per = level / 9f * 100f;
         if(area == 0) {
             GameCenter.Instance.ReportAchievementProgress("ACHIEVEMENT_AREA_0_ID", per);
         } else if (area == 1) {

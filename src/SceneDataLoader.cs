@@ -104,7 +104,7 @@ public class SceneDataLoader : MonoBehaviour
         GameState.currSceen = newLevel;
         Path = Application.persistentDataPath + "/Data/Map/" + newLevel + ".json";
         byte[] data = AtlasMgr.getByte("Map/" + newLevel + ".json");
-        string stringdata = ASCIIEncoding.UTF8.GetString(data);
+        string stringdata = Encoding.UTF8.GetString(data);
 
         JSONObject jsonData = new JSONObject(stringdata, -2, false, false);
 
@@ -143,12 +143,12 @@ public class SceneDataLoader : MonoBehaviour
             mesh.normals = TileToolFilter.sharedMesh.normals;
             mesh.tangents = TileToolFilter.sharedMesh.tangents;
             mesh.colors = TileToolFilter.sharedMesh.colors;
-            int[] sangle = new int[loadMesh[j].Count];
-            for (int i = 0; i < sangle.Length; i++)
+            int[] triangles = new int[loadMesh[j].Count];
+            for (int i = 0; i < triangles.Length; i++)
             {
-                sangle[i] = int.Parse(loadMesh[j][i].ToString());
+                triangles[i] = int.Parse(loadMesh[j][i].ToString());
             }
-            mesh.triangles = sangle;
+            mesh.triangles = triangles;
             ListMesh.Add(mesh);
         }
 
