@@ -68,7 +68,6 @@ public class Config
     public T Read<T>(string name, T value, bool hex = false)
     {
         string getValue = null;
-        T returnValue = value;
         int currentLine = 0;
         try
         {
@@ -99,7 +98,7 @@ public class Config
         }
         // A key that no line sets (or a missing file) gives the default.
         if (getValue == null)
-            return returnValue;
+            return value;
         if (hex == true)
             return (T)Convert.ChangeType(Convert.ToInt32(getValue, 16), typeof(T));
 
